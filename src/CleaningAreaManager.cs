@@ -222,7 +222,7 @@ public class CleaningAreaManager : MonoBehaviour
                     }
                     item.UpdateProgressBar();
                 }
-                if (item.WholeAreaCleaned && !item.isEnabled)
+                if (item.WholeAreaCleaned && item.isEnabled)
                 {
                     item.isEnabled = false;
                     foreach (var i in snowPlow.trailsObjects)

@@ -9,10 +9,16 @@ public class DimmRateMe : MonoBehaviour
 	#region Unity methods
 	void Awake()
 	{
+		RateThisApp.OpenEvent += HandleRateThisAppOpenEvent;
+		RateThisApp.FailEvent += HandleRateThisAppFailEvent;
+		RateThisApp.SuccessEvent += HandleRateThisAppSuccessEvent;
 	}
 
 	void OnDestroy()
 	{
+		RateThisApp.OpenEvent -= HandleRateThisAppOpenEvent;
+		RateThisApp.FailEvent -= HandleRateThisAppFailEvent;
+		RateThisApp.SuccessEvent -= HandleRateThisAppSuccessEvent;
 	}
 	#endregion
 

@@ -42,6 +42,7 @@ public class ShowElementInReview : MonoBehaviour
 	
 	void SetState()
 	{
+		SetState(ApplicationInitialization.InReview);
 	}
 	
 	void SetState(bool elementState)

@@ -75,7 +75,7 @@ public class ShowElementOnMenu : MonoBehaviour
 
 	void HandleMenuOpen(MenuWindow menuWindow)
 	{
-		if(!ignorePopUpMenus || menuWindow.windowType == MenuWindowType.NonPopupWindow)
+		if(!ignorePopUpMenus || menuWindow.windowType == MenuWindowType.NormalWindow)
 		{
 			SetState(menuWindow);
 		}
@@ -83,7 +83,7 @@ public class ShowElementOnMenu : MonoBehaviour
 	
 	void HandleMenuClose(MenuWindow menuWindow)
 	{
-		if(menuWindow.windowType == MenuWindowType.NonPopupWindow)
+		if(menuWindow.windowType == MenuWindowType.NormalWindow)
 		{
 			SetState(false);
 		}

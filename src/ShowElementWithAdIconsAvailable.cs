@@ -50,6 +50,6 @@ public class ShowElementWithAdIconsAvailable : MonoBehaviour
 	
 	void SetState(bool elementState)
 	{
-		gameObject.SetActive(!stateWithMoreGames);
+		gameObject.SetActive(elementState == stateWithMoreGames);
 	}
 }

@@ -1,5 +1,3 @@
-using ParkingGame.MenuManagement;
-using Polenter.Serialization;
 using System.Xml.Serialization;
 using UnityEngine;
 

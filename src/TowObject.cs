@@ -5,11 +5,6 @@ using UnityEngine;
 using ParkingGame.Gameplay;
 
 
-/// <summary>
-/// Unitialized is -1 so Free, the first real state, is 0. DoAction ignores both Unitialized and
-/// Busy.
-/// </summary>
-public enum TowedObjectState { Unitialized = -1, Free, Hooked, Released, Busy }
 
 /// <summary>
 /// Picks the object up onto the player's vehicle and sets it back down. With a trailer the object

@@ -1,7 +1,6 @@
 using UnityEngine;
 using ParkingGame.Waypoints;
 using ParkingGame.Gameplay;
-using Logging;
 
 public class VehicleVisualPlacement : MonoBehaviour
 {

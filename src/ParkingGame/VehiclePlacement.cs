@@ -1,7 +1,7 @@
 using UnityEngine;
 using ParkingGame.Waypoints;
 using ParkingGame.Gameplay;
-using Logging;
+using ParkingGame.Levels;
 
 namespace ParkingGame
 {

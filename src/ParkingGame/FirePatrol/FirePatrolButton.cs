@@ -3,10 +3,8 @@ using System.Collections;
 using System.Text;
 
 using UnityEngine;
-using AppAdvisory.HUDSystem;
 
 using Settings;
-using FirePatrol;
 using ParkingGame.Gameplay;
 using ParkingGame.Levels;
 using ParkingGame.Utils;

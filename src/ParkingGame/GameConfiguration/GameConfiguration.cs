@@ -2,7 +2,6 @@
  * Enumerations for a level's scoring mode, whether its clock counts up or down, and whether
  * running out of time ends the game.
  */
-using ParkingGame.GameConfigParams.Init;
 using ParkingGame.Levels;
 
 using UnityEngine;

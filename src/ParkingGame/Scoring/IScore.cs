@@ -2,7 +2,6 @@
  * Score contract: a settable final score and highscore and first flags, read-only star and time
  * results, and four Calculate methods for points, star limit, star count and time score.
  */
-using ParkingGame.GameConfigParams;
 using ParkingGame.GameConfiguration;
 
 namespace ParkingGame.Scoring {
