@@ -1,0 +1,20 @@
+/*
+ * A touch button. The input system (the host) calls Press when it is tapped, which raises
+ * Pressed with this button.
+ */
+using System;
+using UnityEngine;
+
+public class Button : MonoBehaviour
+{
+	public event Action<Button> Pressed;
+
+	public void Press()
+	{
+		Debug.Log("Button pressed: " + name);
+		if (Pressed != null)
+		{
+			Pressed(this);
+		}
+	}
+}

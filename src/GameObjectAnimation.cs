@@ -1,0 +1,110 @@
+/*
+ * Tweens its object's local scale (or local position, with tweenPosition) from startValue to
+ * endValue over animationTime, after startDelay, forward or in reverse; by default it pops the
+ * object from scale 0 to 1. Runs on unscaled time, so menus and HUD animate while the level is
+ * paused. AnimationFinished is raised from Update on the frame the playback ends, never inside
+ * Play.
+ */
+using System;
+using UnityEngine;
+
+public class GameObjectAnimation : MonoBehaviour
+{
+	public Vector3 startValue = Vector3.zero;
+	public Vector3 endValue = Vector3.one;
+	public bool tweenPosition;
+	public float animationTime = 0.5f;
+	public float startDelay;
+
+	public event Action<GameObjectAnimation> AnimationFinished;
+
+	public bool IsPlaying { get; private set; }
+	public float CurrentTime { get; private set; }
+
+	bool reverse;
+	float delayLeft;
+
+	void Update()
+	{
+		if (!IsPlaying)
+		{
+			return;
+		}
+		if (delayLeft > 0)
+		{
+			delayLeft -= Time.unscaledDeltaTime;
+			return;
+		}
+		CurrentTime = Mathf.Min(CurrentTime + Time.unscaledDeltaTime, animationTime);
+		Apply();
+		if (CurrentTime >= animationTime)
+		{
+			IsPlaying = false;
+			if (AnimationFinished != null)
+			{
+				AnimationFinished(this);
+			}
+		}
+	}
+
+	public void Play()
+	{
+		Play(0);
+	}
+
+	public void Play(float time)
+	{
+		Begin(false, time);
+	}
+
+	public void PlayReverse()
+	{
+		PlayReverse(0);
+	}
+
+	public void PlayReverse(float time)
+	{
+		Begin(true, time);
+	}
+
+	/// <summary>
+	/// Stops playback and puts the object back to the start pose.
+	/// </summary>
+	public void Rewind()
+	{
+		IsPlaying = false;
+		reverse = false;
+		CurrentTime = 0;
+		Apply();
+	}
+
+	public void Stop()
+	{
+		IsPlaying = false;
+	}
+
+	void Begin(bool backwards, float time)
+	{
+		reverse = backwards;
+		CurrentTime = time;
+		delayLeft = startDelay;
+		IsPlaying = true;
+	}
+
+	/// <summary>
+	/// Puts the object at the pose of CurrentTime in the playing direction.
+	/// </summary>
+	void Apply()
+	{
+		float t = animationTime > 0 ? CurrentTime / animationTime : 1;
+		Vector3 value = Vector3.Lerp(startValue, endValue, reverse ? 1 - t : t);
+		if (tweenPosition)
+		{
+			transform.localPosition = value;
+		}
+		else
+		{
+			transform.localScale = value;
+		}
+	}
+}

@@ -1,0 +1,6 @@
+/*
+ * Marker for the recorded state of one object, as kept by its IObjectStateRecorder.
+ */
+public interface IObjectState
+{
+}

@@ -1,0 +1,67 @@
+/*
+ * Sits with a trigger collider on a tow object (or a child of it) and offers the object to the tow
+ * button while the player's vehicle is there: it counts the vehicle-layer colliders of the player's
+ * vehicle (cab and trailers) inside the trigger, signs the object up when the first enters and off
+ * when the last leaves. Going busy takes the object off the button, so it is signed up again when a
+ * hook-up or release ends with the vehicle still inside.
+ */
+using UnityEngine;
+using ParkingGame.Gameplay;
+
+public class TowObjectTrigger : MonoBehaviour
+{
+	private TowObject towObject;
+	private int vehicleLayer;
+	private int collidersInside;
+
+	#region Unity methods
+	void Start()
+	{
+		towObject = GetComponentInParent<TowObject>();
+		vehicleLayer = LayerMask.NameToLayer("Vehicle");
+
+		towObject.ObjectHookedUp += HandleTowActionEnded;
+		towObject.ObjectReleased += HandleTowActionEnded;
+	}
+
+	void OnTriggerEnter(Collider other)
+	{
+		if (IsPlayerVehicle(other))
+		{
+			collidersInside++;
+			if (collidersInside == 1)
+			{
+				towObject.SignUpToButton();
+			}
+		}
+	}
+
+	void OnTriggerExit(Collider other)
+	{
+		if (IsPlayerVehicle(other))
+		{
+			collidersInside--;
+			if (collidersInside == 0)
+			{
+				towObject.UnregisterFromButton();
+			}
+		}
+	}
+	#endregion
+
+	/// <summary>
+	/// The spawned vehicle's root holds the cab and its trailers.
+	/// </summary>
+	bool IsPlayerVehicle(Collider other)
+	{
+		return other.gameObject.layer == vehicleLayer && other.transform.root == GameManager.Instance.Vehicle.transform.root;
+	}
+
+	void HandleTowActionEnded()
+	{
+		if (collidersInside > 0)
+		{
+			towObject.SignUpToButton();
+		}
+	}
+}
