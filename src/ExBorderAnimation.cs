@@ -100,6 +100,8 @@ public class ExBorderAnimation : MonoBehaviour {
 			
 			yield return 0;
 		}while(elapsedTime<animationTime);
+		borderCol.a = alphaEnd;
+		border.color = borderCol;
 	}
 	
 	public IEnumerator AlphaFrom()
@@ -116,6 +118,8 @@ public class ExBorderAnimation : MonoBehaviour {
 			
 			yield return 0;
 		}while(elapsedTime<animationTime);
+		borderCol.a = alphaStart;
+		border.color = borderCol;
 	}
 	
 	IEnumerator AlphaPingPong()

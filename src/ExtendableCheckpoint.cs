@@ -444,6 +444,7 @@ public class ExtendableCheckpoint : Waypoint, IParkingPoint
           waypointVisualInstance.Visibility = visibility;
         }
         truckPlacement.SetActive(true);
+        vehiclePlacement.SetActive(true);
         SetVehiclePlacementFrameColor(visibility);
         enabled = true;
       }

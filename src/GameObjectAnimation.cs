@@ -68,11 +68,10 @@ public class GameObjectAnimation : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Stops playback and puts the object back to the start pose.
+	/// Puts the object back to the start pose; a running playback goes on from there (Stop ends it).
 	/// </summary>
 	public void Rewind()
 	{
-		IsPlaying = false;
 		reverse = false;
 		CurrentTime = 0;
 		Apply();

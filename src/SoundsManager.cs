@@ -41,9 +41,10 @@ public class CleaningArea : ParkingGame.Levels.LevelElement
                 {
                     if (item.isCleaned)
                     {
-                        _getCleanedAreaValue += colliderVal;
+                        _getCleanedAreaValue++;
                     }
                 }
+                _getCleanedAreaValue *= colliderVal;
                 // Above 0.95 counts as fully cleaned: with 20 cells, 19 cleared is 0.95, which is
                 // not enough, but all 20 is. With 25 cells, 24 cleared is 0.96, which is enough.
                 if (_getCleanedAreaValue > 0.95f)

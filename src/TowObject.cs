@@ -353,8 +353,7 @@ public class TowObject : MonoBehaviour
 
 		if (active)
 		{
-			HandleMenuClosed();
-			active = false;
+			EnablePlayerInput(true);
 		}
 
 		StopActiveCoroutine();
@@ -816,6 +815,11 @@ public class TowObject : MonoBehaviour
 	public void StopRewind()
 	{
 		StopActiveCoroutine();
+
+		if (active && TowState != TowedObjectState.Busy)
+		{
+			EnablePlayerInput(true);
+		}
 
 		// When a rewind ends in Busy, the coroutine that matches jointConnected is restarted,
 		// because the one running at recording time was stopped.

@@ -2,8 +2,8 @@
  * Sits with a trigger collider on a tow object (or a child of it) and offers the object to the tow
  * button while the player's vehicle is there: it counts the vehicle-layer colliders of the player's
  * vehicle (cab and trailers) inside the trigger, signs the object up when the first enters and off
- * when the last leaves. Going busy takes the object off the button, so it is signed up again when a
- * hook-up or release ends with the vehicle still inside.
+ * when the last leaves. Going busy takes the object off the button, so it is signed up again when it
+ * is hooked, released or (after a rewind) free again with the vehicle still inside.
  */
 using UnityEngine;
 using ParkingGame.Gameplay;
@@ -20,8 +20,7 @@ public class TowObjectTrigger : MonoBehaviour
 		towObject = GetComponentInParent<TowObject>();
 		vehicleLayer = LayerMask.NameToLayer("Vehicle");
 
-		towObject.ObjectHookedUp += HandleTowActionEnded;
-		towObject.ObjectReleased += HandleTowActionEnded;
+		towObject.TowStateChanged += HandleTowStateChanged;
 	}
 
 	void OnTriggerEnter(Collider other)
@@ -57,9 +56,9 @@ public class TowObjectTrigger : MonoBehaviour
 		return other.gameObject.layer == vehicleLayer && other.transform.root == GameManager.Instance.Vehicle.transform.root;
 	}
 
-	void HandleTowActionEnded()
+	void HandleTowStateChanged(TowedObjectState previousState, TowedObjectState newState)
 	{
-		if (collidersInside > 0)
+		if (collidersInside > 0 && newState != TowedObjectState.Busy && newState != TowedObjectState.Unitialized)
 		{
 			towObject.SignUpToButton();
 		}

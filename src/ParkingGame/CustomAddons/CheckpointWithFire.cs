@@ -110,6 +110,7 @@ namespace ParkingGame.CustomAddons
             }
             else if (obj == GameStateRecorder.RecorderState.Rewinding)
             {
+                EnableWaterCannon_recorded = EnableFireParticles;
                 unlockRewind = true;
             }
         }
