@@ -1,6 +1,6 @@
 /*
- * Plays the game's sound effects. There is no audio output here: each played Sound is logged and
- * kept in playedSounds, in order.
+ * Plays the game's sound effects. There is no audio output here: each played Sound is kept in
+ * playedSounds, in order.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -20,7 +20,6 @@ public class AudioManager : MonoBehaviour
 
 	public void Play(Sound sound)
 	{
-		Debug.Log("Sound: " + sound);
 		playedSounds.Add(sound);
 	}
 }

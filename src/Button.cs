@@ -11,7 +11,6 @@ public class Button : MonoBehaviour
 
 	public void Press()
 	{
-		Debug.Log("Button pressed: " + name);
 		if (Pressed != null)
 		{
 			Pressed(this);

@@ -1,7 +1,6 @@
 /*
- * Tweens its object's local scale (or local position, with tweenPosition) from startValue to
- * endValue over animationTime, after startDelay, forward or in reverse; by default it pops the
- * object from scale 0 to 1. Runs on unscaled time, so menus and HUD animate while the level is
+ * Tweens its object's local scale from 0 to 1 (a pop) over animationTime, after startDelay,
+ * forward or in reverse. Runs on unscaled time, so menus and HUD animate while the level is
  * paused. AnimationFinished is raised from Update on the frame the playback ends, never inside
  * Play.
  */
@@ -10,9 +9,6 @@ using UnityEngine;
 
 public class GameObjectAnimation : MonoBehaviour
 {
-	public Vector3 startValue = Vector3.zero;
-	public Vector3 endValue = Vector3.one;
-	public bool tweenPosition;
 	public float animationTime = 0.5f;
 	public float startDelay;
 
@@ -96,14 +92,6 @@ public class GameObjectAnimation : MonoBehaviour
 	void Apply()
 	{
 		float t = animationTime > 0 ? CurrentTime / animationTime : 1;
-		Vector3 value = Vector3.Lerp(startValue, endValue, reverse ? 1 - t : t);
-		if (tweenPosition)
-		{
-			transform.localPosition = value;
-		}
-		else
-		{
-			transform.localScale = value;
-		}
+		transform.localScale = Vector3.one * (reverse ? 1 - t : t);
 	}
 }

@@ -82,7 +82,6 @@ public class MenuManager : MonoBehaviour
 		{
 			Close(CurrentMenu);
 		}
-		Debug.Log("Menu open: " + menuName);
 		openWindows.Add(window);
 		window.gameObject.SetActive(true);
 		if (MenuOpen != null)
@@ -103,7 +102,6 @@ public class MenuManager : MonoBehaviour
 
 	void Close(MenuWindow window)
 	{
-		Debug.Log("Menu close: " + window.name);
 		openWindows.Remove(window);
 		window.gameObject.SetActive(false);
 		if (MenuClose != null)

@@ -33,7 +33,6 @@ public class MessageDisplayManager : MonoBehaviour
 
 	public void DisplayMessage(string message, MessageStyle style, float delay, float duration)
 	{
-		Debug.Log("Message: " + message);
 		messageText.text = style.uppercase ? message.ToUpper() : message;
 		messageText.topColor = style.color;
 		messageText.botColor = style.color;

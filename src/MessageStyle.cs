@@ -1,6 +1,6 @@
 /*
- * How a displayed message looks: text colour, whether the text is shown in upper case, and an
- * icon.
+ * How a displayed message looks: text colour and whether the text is shown in upper case. The
+ * icon is not shown.
  */
 using UnityEngine;
 
@@ -8,12 +8,10 @@ public class MessageStyle
 {
 	public Color color;
 	public bool uppercase;
-	public MessageIcon icon;
 
 	public MessageStyle(Color color, bool uppercase, MessageIcon icon)
 	{
 		this.color = color;
 		this.uppercase = uppercase;
-		this.icon = icon;
 	}
 }

@@ -10,7 +10,6 @@ public class ObserverCollider : MonoBehaviour
 
 	public void ReleaseTouch(ObserverTouch touch)
 	{
-		Debug.Log("Touch up: " + name);
 		if (TouchUp != null)
 		{
 			TouchUp(touch);

@@ -25,7 +25,7 @@ namespace IAP
 		static readonly Dictionary<IAPItemID, IAPItemID[]> covers = new Dictionary<IAPItemID, IAPItemID[]>
 		{
 			{ IAPItemID.iap_deluxe, new[] { IAPItemID.iap_no_ads, IAPItemID.iap_level_all, IAPItemID.iap_unlock_all_cars } },
-			{ IAPItemID.iap_level_all, new[] { IAPItemID.iap_level_Kids, IAPItemID.iap_level_Fun, IAPItemID.iap_level_Baby } },
+			{ IAPItemID.iap_level_all, new[] { IAPItemID.iap_level_Kids, IAPItemID.iap_level_Fun } },
 			{ IAPItemID.iap_unlock_all_cars, Array.FindAll((IAPItemID[])Enum.GetValues(typeof(IAPItemID)), id => id.ToString().StartsWith(carPrefix)) },
 		};
 
@@ -33,11 +33,6 @@ namespace IAP
 		static readonly Dictionary<IAPItemID, int> starPacks = new Dictionary<IAPItemID, int>
 		{
 			{ IAPItemID.iap_currency_pack_3k, 3000 },
-			{ IAPItemID.iap_currency_pack_10k, 10000 },
-			{ IAPItemID.iap_currency_pack_25k, 25000 },
-			{ IAPItemID.iap_currency_pack_55k, 55000 },
-			{ IAPItemID.iap_currency_pack_100k, 100000 },
-			{ IAPItemID.iap_currency_pack_300k, 300000 },
 		};
 
 		static readonly string starKey = PrefNamesInt.StarCount.ToString();

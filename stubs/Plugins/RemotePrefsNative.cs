@@ -10,10 +10,7 @@ public class RemotePrefsNative : IRemotePrefsNative
 
 	readonly Dictionary<string, string> values = new Dictionary<string, string>();
 
-	/// <summary>
-	/// The host may set it false to stand for a device without the service.
-	/// </summary>
-	public bool isAvailable { get; set; } = true;
+	public bool isAvailable { get; } = true;
 
 	/// <summary>
 	/// The values are already local, so there is nothing to fetch.

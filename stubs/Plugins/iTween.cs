@@ -1,19 +1,17 @@
 // Stand-in for the iTween tweening asset, its MoveTo and Hash only. MoveTo puts an iTween component
-// on the object that moves it in a straight line to "position" over "time" seconds (or at "speed"
-// units a second), in local space when "islocal" is true, and repeats it per "looptype". Other keys,
-// such as "easetype", are not read: the move is linear.
+// on the object that moves it in a straight line to "position" over "time" seconds and starts again
+// from the start, as the game asks ("islocal" true, "looptype" loop). Other keys, such as
+// "easetype", are not read: the move is linear.
 using System.Collections;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { loop }
 
 	Vector3 from;
 	Vector3 to;
-	bool isLocal;
 	float time;
-	LoopType loopType;
 	float elapsed;
 
 	public static Hashtable Hash(params object[] args)
@@ -35,11 +33,9 @@ public class iTween : MonoBehaviour
 			tween = target.AddComponent<iTween>();
 		}
 
-		tween.isLocal = args.ContainsKey("islocal") && (bool)args["islocal"];
-		tween.from = tween.isLocal ? target.transform.localPosition : target.transform.position;
+		tween.from = target.transform.localPosition;
 		tween.to = (Vector3)args["position"];
-		tween.time = args.ContainsKey("speed") ? Vector3.Distance(tween.from, tween.to) / (float)args["speed"] : args.ContainsKey("time") ? (float)args["time"] : 1f;
-		tween.loopType = args.ContainsKey("looptype") ? (LoopType)args["looptype"] : LoopType.none;
+		tween.time = (float)args["time"];
 		tween.elapsed = 0f;
 	}
 
@@ -47,38 +43,7 @@ public class iTween : MonoBehaviour
 	void Update()
 	{
 		elapsed += Time.deltaTime;
-		float t = elapsed / time;
-
-		// loop jumps back to the start each cycle; pingPong runs back and forth.
-		if (loopType == LoopType.loop)
-		{
-			t = t % 1f;
-		}
-		else if (loopType == LoopType.pingPong)
-		{
-			t = t % 2f;
-			t = t > 1f ? 2f - t : t;
-		}
-		else if (t > 1f)
-		{
-			t = 1f;
-		}
-
-		Vector3 position = from + (to - from) * t;
-		if (isLocal)
-		{
-			transform.localPosition = position;
-		}
-		else
-		{
-			transform.position = position;
-		}
-
-		// A move without a loop is done when it arrives.
-		if (loopType == LoopType.none && t >= 1f)
-		{
-			Destroy(this);
-		}
+		transform.localPosition = from + (to - from) * (elapsed / time % 1f);
 	}
 	#endregion
 }

@@ -14,10 +14,9 @@ namespace UnityEngine
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Component> tickers = new List<Component>();
-		internal static readonly List<(Object obj, double at)> doomed = new List<(Object, double)>();
+		internal static readonly List<Object> doomed = new List<Object>();
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		internal static readonly List<string> sceneOrder = new List<string>();
-		internal static readonly List<(string name, bool additive, AsyncOperation op)> pendingLoads = new List<(string, bool, AsyncOperation)>();
+		internal static readonly List<string> pendingLoads = new List<string>();
 		internal static string activeScene = "";
 		internal static int deferDepth;
 		internal static bool inFrame;
@@ -44,15 +43,14 @@ namespace UnityEngine
 		{
 			MethodInfo m = FindMethod(mb.GetType(), name, withArg);
 			if (m == null) return false;
-			if (Call(m, mb, arg) is IEnumerator e && !mb.destroyed && mb.go.activeInHierarchy) Coroutines.Start(mb, e, null);
+			Call(m, mb, arg);
 			return true;
 		}
 
 		internal static Component AddComponent(GameObject go, Type type)
 		{
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type r in rc.types)
-					if (r != null && !r.IsAbstract && go.GetComponent(r) == null) AddComponent(go, r);
+				if (!rc.type.IsAbstract && go.GetComponent(rc.type) == null) AddComponent(go, rc.type);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.go = go;
 			go.components.Add(c);
@@ -128,31 +126,28 @@ namespace UnityEngine
 				foreach (Component c in InChildren(t.go, includeInactive)) yield return c;
 		}
 
-		internal static IEnumerable<Object> FindAll(Type type, bool includeInactive)
+		internal static IEnumerable<Object> FindAll(Type type)
 		{
 			foreach (GameObject g in objects.ToArray())
 			{
-				if (g.destroyed || g.asset || g.transform.root.gameObject.asset || !includeInactive && !g.activeInHierarchy) continue;
+				if (g.destroyed || !g.activeInHierarchy) continue;
 				if (type.IsInstanceOfType(g)) yield return g;
 				foreach (Component c in g.components.ToArray()) if (type.IsInstanceOfType(c)) yield return c;
 			}
 		}
 
-		internal static string Path(Transform t) => t.par == null ? t.name : Path(t.par) + "/" + t.name;
-
-		internal static void Destroy(Object obj, float delay)
+		internal static void Destroy(Object obj)
 		{
-			if (obj) doomed.Add((obj, Time.now + delay));
+			if (obj) doomed.Add(obj);
 		}
 
 		internal static void DestroyDue()
 		{
-			for (int guard = 0; guard < 100; guard++)
+			for (int guard = 0; guard < 100 && doomed.Count > 0; guard++)
 			{
-				List<(Object obj, double at)> due = doomed.FindAll(d => d.at <= Time.now + 1e-6);
-				if (due.Count == 0) return;
-				doomed.RemoveAll(d => d.at <= Time.now + 1e-6);
-				foreach (var d in due) DestroyNow(d.obj);
+				Object[] due = doomed.ToArray();
+				doomed.Clear();
+				foreach (Object d in due) DestroyNow(d);
 			}
 		}
 
@@ -166,19 +161,16 @@ namespace UnityEngine
 				g.transform.par?.children.Remove(g.transform);
 				Kill(g);
 			}
-			else if (obj is Transform) Debug.LogError("Can't destroy Transform component of '" + obj.name + "'.");
 			else if (obj is Component c)
 			{
 				if (c is MonoBehaviour mb)
 				{
 					Deactivate(mb);
 					if (mb.awakened) Send(mb, "OnDestroy");
-					Coroutines.invokes.RemoveAll(i => i.owner == mb);
 				}
 				c.go.components.Remove(c);
 				c.destroyed = true;
 			}
-			else obj.destroyed = true;
 		}
 
 		static void SendDestroy(GameObject g)
@@ -194,20 +186,15 @@ namespace UnityEngine
 			foreach (Component c in g.components)
 			{
 				c.destroyed = true;
-				if (c is MonoBehaviour mb)
-				{
-					Coroutines.StopWhere(co => co.owner == mb);
-					Coroutines.invokes.RemoveAll(i => i.owner == mb);
-				}
+				if (c is MonoBehaviour mb) Coroutines.StopWhere(co => co.owner == mb);
 			}
 			g.destroyed = true;
 			objects.Remove(g);
 		}
 
-		internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+		internal static Object Instantiate(Object original)
 		{
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-			if (src == null) return original.CloneSelf();
 			var map = new Dictionary<Object, Object>();
 			deferDepth++;
 			GameObject root;
@@ -217,8 +204,6 @@ namespace UnityEngine
 				foreach (var pair in map)
 					if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, map);
 				root.name = src.name + "(Clone)";
-				if (parent != null) root.transform.SetParent(parent, worldStays);
-				if (position.HasValue) root.transform.SetPositionAndRotation(position.Value, rotation.Value);
 			}
 			finally { deferDepth--; }
 			if (deferDepth == 0 && root.activeInHierarchy) Propagate(root, true);
@@ -289,28 +274,23 @@ namespace UnityEngine
 			return n;
 		}
 
-		internal static void LoadScene(string name, bool additive, AsyncOperation op)
+		internal static void LoadScene(string name)
 		{
 			if (!scenes.ContainsKey(name)) { Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been registered."); return; }
-			if (inFrame) pendingLoads.Add((name, additive, op));
-			else DoLoad(name, additive, op);
+			if (inFrame) pendingLoads.Add(name);
+			else DoLoad(name);
 		}
 
-		internal static void DoLoad(string name, bool additive, AsyncOperation op)
+		internal static void DoLoad(string name)
 		{
-			if (!additive)
-			{
-				foreach (GameObject g in objects.ToArray())
-					if (!g.destroyed && g.transform.par == null && !g.keep && !g.asset) DestroyNow(g);
-				activeScene = name;
-				Time.levelStart = Time.now;
-			}
+			foreach (GameObject g in objects.ToArray())
+				if (!g.destroyed && g.transform.par == null && !g.keep && !g.asset) DestroyNow(g);
+			activeScene = name;
 			deferDepth++;
 			try { scenes[name](); }
 			finally { deferDepth--; }
 			if (deferDepth == 0) ActivateRoots();
-			if (op != null) op.Done();
-			SceneManager.RaiseLoaded(name, additive);
+			SceneManager.RaiseLoaded(name);
 		}
 	}
 }

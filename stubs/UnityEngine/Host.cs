@@ -18,20 +18,18 @@ namespace UnityEngine
 			Engine.tickers.Clear();
 			Engine.doomed.Clear();
 			Engine.scenes.Clear();
-			Engine.sceneOrder.Clear();
 			Engine.pendingLoads.Clear();
 			Engine.activeScene = "";
 			Engine.deferDepth = 0;
 			Engine.inFrame = false;
 			Coroutines.all.Clear();
-			Coroutines.invokes.Clear();
 			PlayerPrefs.DeleteAll();
 			Resources.assets.Clear();
 			Time.Reset();
 			Random.InitState(0);
 		}
 
-		/* One frame: Start, FixedUpdate steps, Update, coroutines and invokes, animations/audio, LateUpdate, end-of-frame coroutines, destruction, pending scene loads. */
+		/* One frame: Start, FixedUpdate steps, Update, coroutines, animations/audio, LateUpdate, end-of-frame coroutines, destruction, pending scene loads. */
 		public static void Step(float dt = 1f / 30f)
 		{
 			Engine.inFrame = true;
@@ -58,7 +56,6 @@ namespace UnityEngine
 					finally { Time.inFixed = false; }
 				}
 				Each("Update");
-				Coroutines.RunInvokes();
 				Coroutines.Run(Phase.Normal);
 				foreach (Component c in Engine.tickers.ToArray())
 					if (!c.destroyed && c.gameObject.activeInHierarchy && ((Behaviour)c).enabled) ((ITicking)c).Tick();
@@ -69,7 +66,7 @@ namespace UnityEngine
 			finally { Engine.inFrame = false; }
 			var loads = Engine.pendingLoads.ToArray();
 			Engine.pendingLoads.Clear();
-			foreach (var l in loads) Engine.DoLoad(l.name, l.additive, l.op);
+			foreach (string l in loads) Engine.DoLoad(l);
 		}
 
 		static void Each(string message)
@@ -88,7 +85,6 @@ namespace UnityEngine
 		 * and runs build. Objects made inside build get Awake/OnEnable after it returns, so build may set fields after AddComponent. */
 		public static void RegisterScene(string name, Action build)
 		{
-			if (!Engine.scenes.ContainsKey(name)) Engine.sceneOrder.Add(name);
 			Engine.scenes[name] = build;
 		}
 

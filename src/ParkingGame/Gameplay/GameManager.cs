@@ -35,7 +35,6 @@ namespace ParkingGame.Gameplay
 		/// <summary>
 		/// While set, ElapsedTime_v2 stands still; ElapsedTime keeps counting.
 		/// </summary>
-		[HideInInspector]
 		public bool pauseTimeCalculations;
 
 		public GameState State { get; private set; }

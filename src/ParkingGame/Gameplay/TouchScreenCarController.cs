@@ -8,7 +8,6 @@ namespace ParkingGame.Gameplay
 {
 	public class TouchScreenCarController : MonoBehaviour
 	{
-		[HideInInspector]
 		public bool canDrive = true;
 		public float steerTime = 1f;
 		public float steerReleaseTime = 1f;

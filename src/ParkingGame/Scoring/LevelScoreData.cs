@@ -1,5 +1,5 @@
 /*
- * The saved result of one level: whether it was completed and its best time in seconds.
+ * The saved result of one level: whether it was completed.
  */
 namespace ParkingGame.Scoring
 {
@@ -7,15 +7,11 @@ namespace ParkingGame.Scoring
 	{
 		public enum ScoreState { NOT_COMPLETED, COMPLETED }
 
-		public string LevelName { get; private set; }
 		public ScoreState LevelState { get; private set; }
-		public float BestTime { get; private set; }
 
-		public LevelScoreData(string levelName, ScoreState levelState, float bestTime)
+		public LevelScoreData(ScoreState levelState)
 		{
-			LevelName = levelName;
 			LevelState = levelState;
-			BestTime = bestTime;
 		}
 	}
 }

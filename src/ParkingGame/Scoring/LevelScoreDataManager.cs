@@ -14,20 +14,19 @@ namespace ParkingGame.Scoring
 		public static LevelScoreDataManager Instance { get; } = new LevelScoreDataManager();
 
 		/// <summary>
-		/// Records a finished level; a time only replaces a slower best. True when it is a new best.
+		/// Records a finished level; a time only replaces a slower best.
 		/// </summary>
-		public bool SaveLevelCompleted(LevelSettings settings, float time)
+		public void SaveLevelCompleted(LevelSettings settings, float time)
 		{
 			string key = Key(settings.GameMode, settings.GameDifficulty, settings.VehicleType, settings.LevelName);
 			int best = PlayerPrefs.GetInt(key, -1);
 			int milliseconds = Mathf.RoundToInt(time * 1000f);
 			if (best >= 0 && best <= milliseconds)
 			{
-				return false;
+				return;
 			}
 
 			PlayerPrefs.SetInt(key, milliseconds);
-			return true;
 		}
 
 		/// <summary>
@@ -40,7 +39,7 @@ namespace ParkingGame.Scoring
 			{
 				int best = PlayerPrefs.GetInt(Key(mode, difficulty, vehicle, levelName), -1);
 				LevelScoreData.ScoreState state = best < 0 ? LevelScoreData.ScoreState.NOT_COMPLETED : LevelScoreData.ScoreState.COMPLETED;
-				scores.Add(new LevelScoreData(levelName, state, Mathf.Max(best, 0) / 1000f));
+				scores.Add(new LevelScoreData(state));
 			}
 			return scores;
 		}
