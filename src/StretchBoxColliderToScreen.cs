@@ -54,7 +54,7 @@ public class StretchBoxColliderToScreen : MonoBehaviour
 		float screenWorldHeigth = cam.orthographicSize * 2f;
 		// Works on a copy because size is a struct, so unselected axes keep their values and the
 		// result is written back in one assignment.
-		Vector2 tempBoxSize = boxCollider.size;
+		Vector3 tempBoxSize = boxCollider.size;
 		
 		if(axisX)
 		{

@@ -270,7 +270,7 @@ public class MenuAndShopTests : GameTest
 		Assert.Equal(new Vector3(2, 2, 1), bg.transform.localScale);
 		Assert.Equal(180f, border.width);
 		Assert.Equal(1f, border.height);
-		Assert.Equal(new Vector3(1, 9, 0), box.size); // worked on as a Vector2: z is dropped
+		Assert.Equal(new Vector3(1, 9, 1), box.size);
 		Assert.Equal(new Vector3(20, 5, 1), col.size);
 		Assert.Equal(new Vector3(18, 5, 1), scaled.transform.localScale);
 	}
