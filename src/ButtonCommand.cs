@@ -7,10 +7,12 @@ using UnityEngine;
 [RequireComponent(typeof(Button))]
 public class ButtonCommand : MonoBehaviour
 {
+	#region Unity methods
 	protected virtual void Awake()
 	{
 		GetComponent<Button>().Pressed += HandlePressed;
 	}
+	#endregion
 
 	protected virtual void HandlePressed(Button button)
 	{

@@ -20,6 +20,7 @@ public class GameObjectAnimation : MonoBehaviour
 	bool reverse;
 	float delayLeft;
 
+	#region Unity methods
 	void Update()
 	{
 		if (!IsPlaying)
@@ -42,23 +43,17 @@ public class GameObjectAnimation : MonoBehaviour
 			}
 		}
 	}
+	#endregion
 
-	public void Play()
-	{
-		Play(0);
-	}
-
-	public void Play(float time)
+	/// <summary>
+	/// Plays from time (seconds into the playback) on.
+	/// </summary>
+	public void Play(float time = 0)
 	{
 		Begin(false, time);
 	}
 
-	public void PlayReverse()
-	{
-		PlayReverse(0);
-	}
-
-	public void PlayReverse(float time)
+	public void PlayReverse(float time = 0)
 	{
 		Begin(true, time);
 	}

@@ -41,6 +41,7 @@ namespace ParkingGame.CustomAddons
 			float startPitch = cam.pitchAngle;
 			float startDistance = cam.distance;
 			float yaw = cameraTrans.localEulerAngles.y - (invertCameraRotation ? 360f : 0f);
+			float pitch = cameraTrans.localEulerAngles.x;
 			float distance = Vector3.Distance(cameraTrans.position, GameManager.Instance.Vehicle.transform.position);
 			// Free keeps a preset from overriding the angles written below.
 			CameraSettingsManager.Instance.SetCameraPosition(RelativeCameraPosition.Free);
@@ -48,7 +49,7 @@ namespace ParkingGame.CustomAddons
 			{
 				progress += Time.deltaTime * camAnimSpeed;
 				cam.yawAngle = Mathf.Lerp(startYaw, yaw, progress);
-				cam.pitchAngle = Mathf.Lerp(startPitch, cameraTrans.localEulerAngles.x, progress);
+				cam.pitchAngle = Mathf.Lerp(startPitch, pitch, progress);
 				cam.distance = Mathf.Lerp(startDistance, distance, progress);
 				yield return null;
 			}

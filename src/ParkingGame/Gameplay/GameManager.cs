@@ -47,7 +47,10 @@ namespace ParkingGame.Gameplay
 		public int LevelIndex { get; private set; }
 
 		public Vehicle Vehicle { get; private set; }
-		public Trailer Trailer { get; private set; }
+		public Trailer Trailer { get { return Trailers != null ? Trailers[0] : null; } }
+		/// <summary>
+		/// The vehicle's trailers in hierarchy order; null when it has none.
+		/// </summary>
 		public Trailer[] Trailers { get; private set; }
 		public VehicleSize VehicleSize { get; private set; }
 
@@ -131,7 +134,6 @@ namespace ParkingGame.Gameplay
 			{
 				Trailers = null;
 			}
-			Trailer = Trailers != null ? Trailers[0] : null;
 
 			// Measured at the origin, so the bounds are in the vehicle root's space.
 			VehicleSize = new VehicleSize();

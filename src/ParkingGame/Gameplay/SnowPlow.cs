@@ -62,22 +62,12 @@ namespace ParkingGame.Gameplay
 		{
 			isTriggerd = true;
 
-			if (!trailsObjects.Exists(trail => trail.cleaningArea == cleaningArea))
+			// The area's own trail, else a free one; with every trail taken, the area shows no trail.
+			TrailObject trail = trailsObjects.Find(t => t.cleaningArea == cleaningArea) ?? trailsObjects.Find(t => t.cleaningArea == null);
+			if (trail != null)
 			{
-				// With every trail taken, the area shows no trail.
-				TrailObject freeTrail = trailsObjects.Find(trail => trail.cleaningArea == null);
-				if (freeTrail != null)
-				{
-					freeTrail.cleaningArea = cleaningArea;
-				}
-			}
-
-			foreach (TrailObject trail in trailsObjects)
-			{
-				if (trail.cleaningArea == cleaningArea)
-				{
-					trail.go.SetActive(true);
-				}
+				trail.cleaningArea = cleaningArea;
+				trail.go.SetActive(true);
 			}
 		}
 
