@@ -232,6 +232,8 @@ public class CheckpointTests : GameTest
 		Assert.Equal(new[] { 7, 1, 2, 3 }, new[] { 0.5f, 1f, 2.9f, 9f }.Select(t.GetValue));
 		t.AddChange(2.5f, 5);
 		Assert.Equal(new[] { 2, 5 }, new[] { 2.4f, 9f }.Select(t.GetValue));
+		t.RemoveToTime(2f);
+		Assert.Equal(2, t.GetValue(9f));
 		t.RemoveToTime(1.5f);
 		Assert.Equal(1, t.GetValue(9f));
 		t.RemoveToTime(0f);

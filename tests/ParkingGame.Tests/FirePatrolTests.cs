@@ -65,7 +65,7 @@ public class FirePatrolTests : GameTest
 	[Fact]
 	public void MenuButtonShowsTheBestAndLoadsAFireLevel()
 	{
-		GameSettings.Instance.levelSettings = new LevelSettings();
+		GameSettings.Instance.levelSettings = new LevelSettings { GameMode = GameMode.Sandbox };
 		PlayerPrefs.SetInt(FirePatrolSystem.key_pref_achievedPatrolPointsBest, 7);
 		CrossPromotion.IconsShown = true;
 		FireLevel.Register();

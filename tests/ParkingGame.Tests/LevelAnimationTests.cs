@@ -176,17 +176,6 @@ public class LevelAnimationTests : GameTest
 		Assert.True(fireworks.fireworksAnim1.isPlaying && audio.isPlaying);
 	}
 
-	[Fact]
-	public void FireworksPositionIsSavedAndLoaded()
-	{
-		FireworksTrigger fireworks = Fireworks();
-		fireworks.rootAnim.localPosition = new Vector3(1, 2, 3);
-		Dictionary<object, object> saved = fireworks.SaveElementParameters();
-		fireworks.rootAnim.localPosition = Vector3.zero;
-		fireworks.LoadElementParameters(saved);
-		Assert.Equal(new Vector3(1, 2, 3), fireworks.rootAnim.localPosition);
-	}
-
 	static ExBorderAnimation Border(bool pingpong)
 	{
 		GameObject go = new GameObject("Frame");

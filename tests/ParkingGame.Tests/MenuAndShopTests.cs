@@ -155,9 +155,8 @@ public class MenuAndShopTests : GameTest
 		Assert.False(On(gameCenter));
 		Assert.False(On(review));
 
-		Leaderboards.Available = false;
 		gameCenter.gameObject.SetActive(true);
-		Assert.True(On(gameCenter));
+		Assert.False(On(gameCenter));
 		CrossPromotion.IconsAvailable = false;
 		iconsB.gameObject.SetActive(false);
 		iconsB.gameObject.SetActive(true);

@@ -290,7 +290,7 @@ public class SnowAndOutlineTests : GameTest
 	[Fact]
 	public void TheParkingSpotIsOutlinedAndItsAreaShowsOnceEveryWaypointIsVisited()
 	{
-		VehicleVisualPlacement spot = null;
+		VehicleVisualPlacement spot = null, last = null;
 		VehiclePlacement outline = null;
 		LoadLevel(VehicleType.DeliveryTruck, Truck(true), () =>
 		{
@@ -298,6 +298,7 @@ public class SnowAndOutlineTests : GameTest
 			spot = Spot(0, visual);
 			spot.arrowDown = Prefab("ArrowDown");
 			spot.frame = Prefab("Frame", true).AddComponent<FrameVisual>();
+			last = Spot(1, visual);
 			outline = Outline(visual);
 		});
 		Assert.Equal(new Vector3(2, 3, 11.5f) * 1.08f, Named(spot, "OutlineFrame").localScale);
@@ -323,6 +324,8 @@ public class SnowAndOutlineTests : GameTest
 
 		Assert.False(area.Enabled || outlineArea.Enabled || spot.arrowDown.activeSelf);
 		Host.TriggerEnter(spot.GetComponent<BoxCollider>(), GameManager.Instance.Vehicle.GetComponent<BoxCollider>());
+		Assert.False(area.Enabled || outlineArea.Enabled || spot.arrowDown.activeSelf);
+		Host.TriggerEnter(last.GetComponent<BoxCollider>(), GameManager.Instance.Vehicle.GetComponent<BoxCollider>());
 		Assert.True(area.Enabled && outlineArea.Enabled && spot.arrowDown.activeSelf);
 	}
 
@@ -344,6 +347,8 @@ public class SnowAndOutlineTests : GameTest
 				Assert.Equal(new Vector3(0.5f, 1, 6.25f), scale("TrailerLeft"));
 				Assert.Equal(new Vector3(0.5f, 1, 6.25f), scale("TrailerRight"));
 				Assert.Equal(new Vector3(3, 1, 0.5f), scale("TrailerBack"));
+				// The side tiles' centre: 5.75 - 6.25 / 2 + 0.5 behind the truck's centre at -3.25.
+				Assert.Equal(-6.375f, Named(outline, "TrailerLeft").position.z);
 				Assert.DoesNotContain(outline.GetComponentsInChildren<Transform>(), t => t.name == "CabinBack");
 			}
 			else
