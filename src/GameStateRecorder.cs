@@ -1,8 +1,9 @@
 /*
  * Time rewind. While the level is played it advances its own clock and has every registered
- * IObjectStateRecorder record a frame; a rewind runs the clock back (at most bufferLengthSeconds
- * behind where it started, never below 0) and sets each recorder to that time, until StopRewind
- * returns to recording from there. Enabled by the remote parameter ENABLE_TIME_REWIND.
+ * IObjectStateRecorder record a frame; a rewind stops the game time and runs the clock back on
+ * unscaled time (at most bufferLengthSeconds behind where it started, never below 0), setting each
+ * recorder to that time, until StopRewind returns to recording from there and gives the game time
+ * back, unless the level is paused. Enabled by the remote parameter ENABLE_TIME_REWIND.
  */
 using System;
 using System.Collections.Generic;
@@ -54,7 +55,7 @@ public class GameStateRecorder : MonoBehaviour
 	{
 		if (State == RecorderState.Rewinding)
 		{
-			RecorderTime = Mathf.Max(RecorderTime - Time.deltaTime, rewindLimit);
+			RecorderTime = Mathf.Max(RecorderTime - Time.unscaledDeltaTime, rewindLimit);
 			foreach (IObjectStateRecorder recorder in recorders)
 			{
 				recorder.SetFrame(RecorderTime);
@@ -94,6 +95,7 @@ public class GameStateRecorder : MonoBehaviour
 
 		rewindLimit = Mathf.Max(RecorderTime - bufferLengthSeconds, 0f);
 		State = RecorderState.Rewinding;
+		Time.timeScale = 0f;
 		foreach (IObjectStateRecorder recorder in recorders)
 		{
 			recorder.StartRewind(RecorderTime);
@@ -109,6 +111,7 @@ public class GameStateRecorder : MonoBehaviour
 		}
 
 		State = RecorderState.Recording;
+		Time.timeScale = GameManager.Instance.IsPaused ? 0f : 1f;
 		foreach (IObjectStateRecorder recorder in recorders)
 		{
 			recorder.StopRewind(RecorderTime);

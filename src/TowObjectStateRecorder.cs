@@ -1,6 +1,6 @@
 /*
  * Rewind for a tow object, on the tow object. Each recorded frame fills the next of the preallocated
- * TowObjectRecord slots, used as a ring (the oldest frame is overwritten). Setting a frame puts the
+ * TowObjectRecord slots of a FrameRecordRing. Setting a frame puts the
  * object back into the tow state of the newest frame at or before that time, then into its pose,
  * wheels and velocities (a hooked object keeps its place on the vehicle). Stopping the rewind drops
  * the frames after the stop time and lets the TowObject restart what was running.
@@ -25,7 +25,7 @@ public class TowObjectStateRecorder : MonoBehaviour, IObjectStateRecorder
 	private TowObjectState towObjectState;
 	private TowObject towObject;
 	private Rigidbody myRigidbody;
-	private int nextSlot;
+	private FrameRecordRing ring;
 
 	#region Unity methods
 	// Registered in Start, after every Awake: the slots are sized by the object's wheel count.
@@ -52,16 +52,12 @@ public class TowObjectStateRecorder : MonoBehaviour, IObjectStateRecorder
 	{
 		BufferLengthSeconds = bufferLengthSeconds;
 		towObjectState = new TowObjectState(Mathf.CeilToInt(bufferLengthSeconds * framesPerSecond), towObject.myWheels.NumberOfWheels);
-		nextSlot = 0;
+		ring = new FrameRecordRing(towObjectState.records);
 	}
 
 	public void Reset()
 	{
-		foreach (TowObjectRecord record in towObjectState.records)
-		{
-			record.FrameTime = -1;
-		}
-		nextSlot = 0;
+		ring.Clear();
 	}
 
 	public void StartRewind(float time)
@@ -71,32 +67,18 @@ public class TowObjectStateRecorder : MonoBehaviour, IObjectStateRecorder
 
 	public void StopRewind(float time)
 	{
-		TowObjectRecord[] records = towObjectState.records;
-		for (int slot = SlotBefore(nextSlot); records[slot].FrameTime > time; slot = SlotBefore(slot))
-		{
-			records[slot].FrameTime = -1;
-			nextSlot = slot;
-		}
-
+		ring.DropAfter(time);
 		towObject.StopRewind();
 	}
 
 	public void RecordFrame(float time)
 	{
-		towObjectState.records[nextSlot].SetRecordValue(time, towObject);
-		nextSlot = (nextSlot + 1) % towObjectState.records.Length;
+		towObjectState.records[ring.TakeSlot()].SetRecordValue(time, towObject);
 	}
 
 	public void SetFrame(float time)
 	{
-		TowObjectRecord[] records = towObjectState.records;
-		int slot = SlotBefore(nextSlot);
-		// Back from the newest frame; a time before the oldest frame gets the oldest.
-		for (int i = 1; i < records.Length && records[slot].FrameTime > time && records[SlotBefore(slot)].FrameTime >= 0; i++)
-		{
-			slot = SlotBefore(slot);
-		}
-		TowObjectRecord record = records[slot];
+		TowObjectRecord record = towObjectState.records[ring.SlotAt(time)];
 
 		towObject.ReapplyState(record.recordedState);
 		towObject.jointConnected = record.jointConnected;
@@ -120,10 +102,5 @@ public class TowObjectStateRecorder : MonoBehaviour, IObjectStateRecorder
 
 		myRigidbody.velocity = new Vector3(record.velocityX, record.velocityY, record.velocityZ);
 		myRigidbody.angularVelocity = new Vector3(record.angularVelocityX, record.angularVelocityY, record.angularVelocityZ);
-	}
-
-	int SlotBefore(int slot)
-	{
-		return (slot + towObjectState.records.Length - 1) % towObjectState.records.Length;
 	}
 }

@@ -7,6 +7,7 @@ using ParkingGame.CustomAddons;
 using ParkingGame.FirePatrol;
 using ParkingGame.Gameplay;
 using ParkingGame.Levels;
+using ParkingGame.Scoring;
 using ParkingGame.Utilities;
 using ParkingGame.Waypoints;
 using UnityEngine;
@@ -119,6 +120,7 @@ public class CheckpointTests : GameTest
 				go.AddComponent<ExtendableCheckpointStateRecorder>();
 				cps.Add(cp);
 			}
+			new GameObject("Finish").AddComponent<GameFinishMonitor>();
 		});
 		return cps;
 	}
@@ -164,6 +166,43 @@ public class CheckpointTests : GameTest
 		Assert.Equal(new Color(0, 1, 0, 0.75f), Frame(cps[1]));
 		Assert.True(Arrow(cps[1]).activeInHierarchy);
 		Assert.False(Arrow(first).activeInHierarchy);
+	}
+
+	[Fact]
+	public void TheLastSpotFinishesTheLevelAndSavesItsScore()
+	{
+		Settings.GameSettings.Instance.levelSettings.LevelName = "Level_1";
+		ExtendableCheckpoint cp = Parking(false, 0)[0];
+		Park(cp);
+		Host.Run(3.5f);
+		Assert.Equal(GameState.EndGameAnimation, GameManager.Instance.State);
+		Host.Run(2f);
+		Assert.Equal(GameResult.Finished, GameManager.Instance.Result);
+		var level = Settings.GameSettings.Instance.levelSettings;
+		Assert.Equal(LevelScoreData.ScoreState.COMPLETED, LevelScoreDataManager.Instance.LoadModeScores(level.GameMode, level.GameDifficulty, VehicleType.CAT660)[0].LevelState);
+	}
+
+	[Fact]
+	public void RewindTakesTheTruckAndTrailerBackWhileTheGameTimeStands()
+	{
+		Parking(true, 0);
+		Transform trailer = GameManager.Instance.Trailer.transform;
+		Drive(Vector3.right, 30);
+		Vector3 there = v.transform.parent.position;
+		Host.Run(1f);
+		trailer.localEulerAngles = new Vector3(0, 30, 0);
+		Drive(Vector3.right, 30);
+		GameStateRecorder.Instance.StartRewind();
+		Host.Run(1.5f);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal(there, v.transform.parent.position);
+		Assert.Equal(Quaternion.identity, trailer.localRotation);
+		GameManager.Instance.PauseLevel(true);
+		GameStateRecorder.Instance.StopRewind();
+		Assert.Equal(0f, Time.timeScale);
+		GameManager.Instance.PauseLevel(false);
+		Host.Run(0.5f);
+		Assert.Equal(there, v.transform.parent.position);
 	}
 
 	[Fact]
@@ -257,14 +296,18 @@ public class CheckpointTests : GameTest
 	}
 
 	[Fact]
-	public void FireStopSpraysWhileParkedGoesOutWhenVisitedAndSurvivesARewind()
+	public void FireStopSpraysWhileParkedGoesOutWhenVisitedSurvivesRewindsAndTheLastEndsTheLevel()
 	{
 		WaterCannonController cannon = Truck(false).AddComponent<WaterCannonController>();
 		cannon.cannon = Child(cannon.gameObject, "Cannon").transform;
 		cannon.water = cannon.cannon.gameObject.AddComponent<ParticleSystem>();
 		var cps = new List<CheckpointWithFire>();
 		Func<bool[]> burning = () => cps.Select(c => c.EnableFireParticles).ToArray();
-		Level(() => cps.AddRange(new[] { Fire(0), Fire(1), Fire(2) }));
+		Level(() =>
+		{
+			cps.AddRange(new[] { Fire(0), Fire(1), Fire(2) });
+			new GameObject("Finish").AddComponent<GameFinishMonitor>();
+		});
 		cannon = v.GetComponent<WaterCannonController>();
 		Assert.Equal(new[] { true, true, false }, burning());
 
@@ -281,6 +324,20 @@ public class CheckpointTests : GameTest
 		Host.Run(0.5f);
 		GameStateRecorder.Instance.StopRewind();
 		Assert.Equal(new[] { false, true, true }, burning());
+
+		// The parked time stands while rewinding.
+		Park(cps[1]);
+		Host.Run(1.5f);
+		GameStateRecorder.Instance.StartRewind();
+		Host.Run(1.2f);
+		GameStateRecorder.Instance.StopRewind();
+		Assert.Equal(new Waypoint[] { cps[0] }, visited);
+		Assert.Equal(new[] { false, true, true }, burning());
+		Host.Run(1f);
+		Assert.Equal(new[] { false, false, true }, burning());
+		Park(cps[2]);
+		Host.Run(2.5f);
+		Assert.Equal(GameState.EndGameAnimation, GameManager.Instance.State);
 	}
 
 	[Fact]
@@ -297,7 +354,7 @@ public class CheckpointTests : GameTest
 	}
 
 	[Fact]
-	public void GarbageStopPicksUpOnceRearmsOnRewindAndEndsTheLevel()
+	public void GarbageStopPicksUpOnceRearmsOnRewindUntilVisitedAndEndsTheLevel()
 	{
 		TrashController tc = Truck(false).AddComponent<TrashController>();
 		tc.trash = Child(tc.gameObject, "Trash");
@@ -344,6 +401,9 @@ public class CheckpointTests : GameTest
 		Assert.False(mst.isTransparent);
 		Assert.Equal(RelativeCameraPosition.Back, cams.CameraPosition);
 		Assert.False(tc.trash.activeSelf);
+		GameStateRecorder.Instance.StartRewind();
+		GameStateRecorder.Instance.StopRewind();
+		Assert.False(cps[0].EnableTrash);
 
 		Host.TriggerExit(cps[0].GetComponent<Collider>(), v.GetComponent<Collider>());
 		Park(cps[1]);

@@ -304,6 +304,28 @@ public class TowTests : GameTest
 	}
 
 	[Fact]
+	public void RewindingToBeforeAReleaseKeepsTheObjectHooked()
+	{
+		Level(true);
+		Cab.transform.position += Vector3.forward;
+		Host.Step();
+		Host.Step();
+		Host.TriggerEnter(trigger, Cab.GetComponent<Collider>());
+		button.Press();
+		Host.Run(7f);
+		button.Press();
+		Host.Run(0.5f);
+		GameStateRecorder.Instance.StartRewind();
+		Host.Run(1.5f);
+		GameStateRecorder.Instance.StopRewind();
+		Host.Run(3f);
+		Assert.Equal(TowedObjectState.Hooked, tow.TowState);
+		Assert.True(Cab.GetComponent<TrailerController>().TrailerEnabled);
+		Assert.True(tow.GetComponent<Rigidbody>().isKinematic);
+		AssertInput(true);
+	}
+
+	[Fact]
 	public void RewindingToBeforeThePressFreesTheObjectAndGivesInputAndButtonBack()
 	{
 		Level(true);

@@ -1,6 +1,6 @@
 /*
  * Runs one level: spawns the player's vehicle from Resources ("Vehicles/<VehicleType>") at this
- * object's pose, measures it, and walks the GameState from waiting for the player through playing
+ * object's pose, measures it, registers it for rewind, and walks the GameState from waiting for the player through playing
  * to the end-game animation. Holds the level clocks, pause and restart, and records a finished
  * level in the saved scores.
  */
@@ -157,6 +157,11 @@ namespace ParkingGame.Gameplay
 				startRotations[i] = vehicleTransforms[i].localRotation;
 			}
 			Vehicle.ResetMotion();
+
+			if (GameStateRecorder.Instance != null && GameStateRecorder.Instance.RecordingEnabled)
+			{
+				GameStateRecorder.Instance.RegisterRecorder(new VehicleStateRecorder(Vehicle, vehicleTransforms));
+			}
 		}
 
 		void FinishLoading()

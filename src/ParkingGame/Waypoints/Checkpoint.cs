@@ -1,7 +1,7 @@
 /*
  * A waypoint where the vehicle has to stand still inside the zone for checkpointTime seconds;
- * then it is visited. Only the active waypoint counts the parked time. Parking is checked in
- * Update, because the subclasses declare their own LateUpdate.
+ * then it is visited and switches itself off until a level reset. Only the active waypoint counts
+ * the parked time. Parking is checked in Update, because the subclasses declare their own LateUpdate.
  */
 using ParkingGame.Gameplay;
 using UnityEngine;
@@ -35,6 +35,7 @@ namespace ParkingGame.Waypoints
 				// The visit handlers still see the vehicle parked; LateUpdate then no longer does.
 				VisitWaypoint();
 				IsParkedInZone = false;
+				enabled = false;
 			}
 		}
 
@@ -63,6 +64,7 @@ namespace ParkingGame.Waypoints
 			collidersCount = 0;
 			parkedTime = 0f;
 			IsParkedInZone = false;
+			enabled = true;
 		}
 	}
 }
