@@ -1,7 +1,7 @@
 /*
  * The "watch a video" button of a continue offer: when pressed it shows a rewarded video of its
- * variant. Watching it to the end fulfils the condition; no video, refusing or closing it early
- * fails it.
+ * variant. Watching it to the end fulfils the condition and closes the offer's menu; no video,
+ * refusing or closing it early fails it.
  */
 public class WatchVideoAdCondition : ButtonConditionAsync
 {
@@ -17,6 +17,7 @@ public class WatchVideoAdCondition : ButtonConditionAsync
 		if (watched)
 		{
 			ConditionFullfilled();
+			MenuManager.Instance.CloseMenu(GetComponentInParent<MenuWindow>().name);
 		}
 		else
 		{

@@ -137,6 +137,7 @@ public class FirePatrolTests : GameTest
 		CameraSettingsManager.Instance.SetCameraType(CameraType.Cabin);
 		Assert.False(arrows[0].gameObject.activeSelf);
 		Assert.True(arrows[1].gameObject.activeSelf);
+		CameraSettingsManager.Instance.SetCameraType(CameraType.Outside);
 
 		// The clock waits for the truck to move.
 		float budget = Patrol.TimeLeft;
@@ -165,6 +166,7 @@ public class FirePatrolTests : GameTest
 		Host.Step();
 		Host.Step();
 		Assert.True(cannon.water.isPlaying);
+		Assert.False(arrows[0].gameObject.activeSelf);
 		Assert.Equal("WAIT TO EXTINGUISH FIRE", MessageDisplayManager.Instance.messageText.text);
 
 		// Fighting costs no time; after extinctionTime the point is done and the next target is set.
@@ -173,12 +175,14 @@ public class FirePatrolTests : GameTest
 		Assert.Equal(clock, Game.ElapsedTime_v2);
 		Assert.True(first.IsActive);
 		Assert.False(cannon.water.isPlaying);
+		Assert.False(arrows[0].gameObject.activeSelf);
 		Host.Run(1);
 		Assert.False(first.IsActive);
 		Assert.Equal(1, Patrol.AchievedPatrolPoints);
 		Assert.Contains(Sound.Success, AudioManager.Instance.playedSounds);
 		Assert.NotSame(first, Patrol.currentPatrolPoint);
 		Assert.True(Patrol.currentPatrolPoint.IsActive);
+		Assert.True(arrows[0].gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -248,6 +252,8 @@ public class FirePatrolTests : GameTest
 		Assert.True(Game.IsPaused);
 		Host.Run(0.2f);
 		Assert.False(Game.IsPaused);
+		Assert.Null(MenuManager.Instance.CurrentPopupMenu);
+		Assert.Equal(GameState.Playing, Game.State);
 
 		// The next time the time runs out there is no offer: the patrol ends.
 		while (Game.State == GameState.Playing)

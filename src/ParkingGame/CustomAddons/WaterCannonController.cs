@@ -2,7 +2,9 @@
  * The fire truck's water cannon. RunCannonAnimation turns the cannon to the water hit point,
  * sprays and swings the car camera to the stop's camera pose (its local Y and X angles become the
  * camera yaw and pitch, its distance to the vehicle the camera distance; inverted yaw turns the
- * other way round). Stopping ends the spray and puts the camera back behind the vehicle.
+ * other way round). Stopping ends the spray and puts the camera back behind the vehicle. It moves
+ * the car camera itself, not through CameraSettingsManager, whose CameraPositionChanged would
+ * make the fire patrol show its arrow while the truck stands in the target's zone.
  */
 using System.Collections;
 using ParkingGame.Cameras;
@@ -26,7 +28,7 @@ namespace ParkingGame.CustomAddons
 			if (stop)
 			{
 				water.Stop();
-				CameraSettingsManager.Instance.SetCameraPosition(RelativeCameraPosition.Back);
+				CameraSettingsManager.Instance.CarCamera.ApplyPosition(RelativeCameraPosition.Back);
 				return;
 			}
 			cannon.rotation = Quaternion.LookRotation(waterHit.position - cannon.position);
@@ -43,8 +45,6 @@ namespace ParkingGame.CustomAddons
 			float yaw = cameraTrans.localEulerAngles.y - (invertCameraRotation ? 360f : 0f);
 			float pitch = cameraTrans.localEulerAngles.x;
 			float distance = Vector3.Distance(cameraTrans.position, GameManager.Instance.Vehicle.transform.position);
-			// Free keeps a preset from overriding the angles written below.
-			CameraSettingsManager.Instance.SetCameraPosition(RelativeCameraPosition.Free);
 			for (float progress = 0f; progress < 1f; )
 			{
 				progress += Time.deltaTime * camAnimSpeed;
