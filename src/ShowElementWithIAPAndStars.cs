@@ -32,7 +32,7 @@ public class ShowElementWithIAPAndStars : ShowElementWithIAP
 			state = StoreManager.Instance.ItemDependencyCheck (itemID, item);
 		}
 
-		SetState (state);
+		SetState (state || StoreCheck ());
 	}
 
 	protected override bool StoreCheck()

@@ -33,6 +33,11 @@ namespace IAP
 		static readonly Dictionary<IAPItemID, int> starPacks = new Dictionary<IAPItemID, int>
 		{
 			{ IAPItemID.iap_currency_pack_3k, 3000 },
+			{ IAPItemID.iap_currency_pack_10k, 10000 },
+			{ IAPItemID.iap_currency_pack_25k, 25000 },
+			{ IAPItemID.iap_currency_pack_55k, 55000 },
+			{ IAPItemID.iap_currency_pack_100k, 100000 },
+			{ IAPItemID.iap_currency_pack_300k, 300000 },
 		};
 
 		static readonly string starKey = PrefNamesInt.StarCount.ToString();
@@ -124,13 +129,13 @@ namespace IAP
 		}
 
 		/// <summary>
-		/// Pays the item's star cost and keeps it unlocked. False when the item is not for stars or
-		/// the stars are too few.
+		/// Pays the item's star cost and keeps it unlocked. False when the item is not for stars, is
+		/// already owned or the stars are too few.
 		/// </summary>
 		public bool UnlockWithStars(IAPItemID item)
 		{
 			int cost = GetRequiredStarCount(item);
-			if (cost < 0 || GetCurencyStarCount() < cost)
+			if (cost < 0 || GetCurencyStarCount() < cost || ItemOrDependenciesPurchaseCheck(item, false))
 			{
 				return false;
 			}

@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using IAP;
 using ParkingGame.Cameras;
+using ParkingGame.GameConfiguration;
 using ParkingGame.Gameplay;
 using ParkingGame.Scoring;
 using Performance;
@@ -93,11 +94,19 @@ public class MenuAndShopTests : GameTest
 		Assert.False(On(all)); // Kids bought does not own the item covering it
 		Assert.False(StoreManager.Instance.UnlockWithStars(IAPItemID.iap_level_Fun));
 
-		SetBought(IAPItemID.iap_currency_pack_3k);
-		StoreManager.Instance.Purchase(IAPItemID.iap_currency_pack_3k);
+		int stars = 500;
+		foreach (var pack in new[] { (IAPItemID.iap_currency_pack_3k, 3000), (IAPItemID.iap_currency_pack_10k, 10000), (IAPItemID.iap_currency_pack_25k, 25000),
+			(IAPItemID.iap_currency_pack_55k, 55000), (IAPItemID.iap_currency_pack_100k, 100000), (IAPItemID.iap_currency_pack_300k, 300000) })
+		{
+			SetBought(pack.Item1);
+			StoreManager.Instance.Purchase(pack.Item1);
+			Assert.Equal(stars += pack.Item2, StoreManager.Instance.GetCurencyStarCount());
+		}
 		Assert.True(StoreManager.Instance.UnlockWithStars(IAPItemID.iap_unlock_car_800));
 		Assert.True(On(car800));
-		Assert.Equal(2700, StoreManager.Instance.GetCurencyStarCount());
+		Assert.True(On(car500)); // every element checks its own item again
+		Assert.False(StoreManager.Instance.UnlockWithStars(IAPItemID.iap_unlock_car_800)); // owned: no second payment
+		Assert.Equal(stars - 800, StoreManager.Instance.GetCurencyStarCount());
 	}
 
 	[Fact]
@@ -121,9 +130,10 @@ public class MenuAndShopTests : GameTest
 		DevicePerformance.Instance.PerformanceClass = DevicePerformanceClass.Fast;
 		Assert.Same(disabled, dubai.GetComponent<Renderer>().sharedMaterial);
 
-		foreach (string level in new[] { "Level_1", "Level_2" })
+		GameModeConfig config = GameConfigDataManager.Instance.GetModeConfig(GameMode.Dubai);
+		foreach (string level in config.LevelNames)
 		{
-			LevelScoreDataManager.Instance.SaveLevelCompleted(new LevelSettings { GameMode = GameMode.Dubai, VehicleType = VehicleType.CAT660, LevelName = level }, 30f);
+			LevelScoreDataManager.Instance.SaveLevelCompleted(new LevelSettings { GameMode = GameMode.Dubai, VehicleType = config.LevelsConfig[level].VehicleType, LevelName = level }, 30f);
 		}
 		dubai.gameObject.SetActive(false);
 		dubai.gameObject.SetActive(true);
@@ -188,11 +198,11 @@ public class MenuAndShopTests : GameTest
 		CameraSettingsManager.Instance.SetCameraType(CameraType.Outside);
 		Assert.True(On(hud));
 
-		// The helper: the level after Dubai's first is Level_2, driven with the tow truck.
+		// The helper: the level after Dubai's first is Level_2, driven with the CAT660.
 		GameSettings.Instance.levelSettings = new LevelSettings { GameMode = GameMode.Dubai, LevelName = "Level_1" };
 		new GameObject("Game").AddComponent<GameManager>();
 		MethodInfo next = typeof(ComingSoonButtonDisabler).GetMethod("nextLevelVechicleType", BindingFlags.NonPublic | BindingFlags.Instance);
-		Assert.Equal(VehicleType.Tow_Truck, next.Invoke(comingSoon, null));
+		Assert.Equal(VehicleType.CAT660, next.Invoke(comingSoon, null));
 	}
 
 	[Fact]

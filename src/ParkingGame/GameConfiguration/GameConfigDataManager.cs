@@ -13,7 +13,7 @@ namespace ParkingGame.GameConfiguration
 
 		readonly Dictionary<GameMode, GameModeConfig> modes = new Dictionary<GameMode, GameModeConfig>
 		{
-			{ GameMode.Dubai, new GameModeConfig(VehicleType.CAT660, "Level_1", VehicleType.CAT660, "Level_2", VehicleType.Tow_Truck) },
+			{ GameMode.Dubai, new GameModeConfig(VehicleType.CAT660, "Level_1", VehicleType.CAT660, "Level_2", VehicleType.CAT660) },
 			{ GameMode.Sandbox, new GameModeConfig(VehicleType.Fire_truck_v2,
 				"FireLevel_1", VehicleType.Fire_truck_v2, "FireLevel_2", VehicleType.Fire_truck_v2, "FireLevel_3", VehicleType.Fire_truck_v2,
 				"FireLevel_4", VehicleType.Fire_truck_v2, "FireLevel_5", VehicleType.Fire_truck_v2) },
