@@ -62,7 +62,7 @@ public static class FireLevel
 		continueMenu.SetActive(false);
 
 		GameObject hud = new GameObject("HUD");
-		hud.AddComponent<AudioManager>();
+		hud.AddComponent<AudioManager>().clips = System.Array.ConvertAll((Sound[])System.Enum.GetValues(typeof(Sound)), s => new AudioClip(s.ToString(), 1f));
 		hud.AddComponent<MessageDisplayManager>().messageText = Text(hud, "Message");
 		hud.AddComponent<MessageManager>().countdownText = Text(hud, "Countdown");
 		ResultsFirePatrol results = hud.AddComponent<ResultsFirePatrol>();

@@ -1,15 +1,15 @@
 /*
- * Plays the game's sound effects. There is no audio output here: each played Sound is kept in
- * playedSounds, in order.
+ * Plays the game's sound effects: each Sound's clip, from clips (indexed by Sound), as a one-shot
+ * on this object's AudioSource.
  */
-using System.Collections.Generic;
 using UnityEngine;
 
+[RequireComponent(typeof(AudioSource))]
 public class AudioManager : MonoBehaviour
 {
 	public static AudioManager Instance { get; private set; }
 
-	public List<Sound> playedSounds = new List<Sound>();
+	public AudioClip[] clips;
 
 	#region Unity methods
 	void Awake()
@@ -20,6 +20,8 @@ public class AudioManager : MonoBehaviour
 
 	public void Play(Sound sound)
 	{
-		playedSounds.Add(sound);
+		AudioSource source = GetComponent<AudioSource>();
+		source.clip = clips[(int)sound];
+		source.PlayOneShot(source.clip);
 	}
 }

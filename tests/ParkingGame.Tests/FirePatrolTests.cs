@@ -176,7 +176,9 @@ public class FirePatrolTests : GameTest
 		Host.Run(1);
 		Assert.False(first.IsActive);
 		Assert.Equal(1, Patrol.AchievedPatrolPoints);
-		Assert.Contains(Sound.Success, AudioManager.Instance.playedSounds);
+		AudioSource audio = AudioManager.Instance.GetComponent<AudioSource>();
+		Assert.True(audio.isPlaying);
+		Assert.Equal("Success", audio.clip.name);
 		Assert.NotSame(first, Patrol.currentPatrolPoint);
 		Assert.True(Patrol.currentPatrolPoint.IsActive);
 	}
