@@ -1,6 +1,6 @@
 /*
- * The host's part of the fire-patrol level: what Unity's scene and prefab files would hold, built
- * in code with blank objects (no art), and the player's hands that drive the fire truck.
+ * The host's part of the fire-patrol level: what Unity's scene, prefab and level files would hold,
+ * built in code with blank objects (no art), and the player's hands that drive the fire truck.
  */
 using ParkingGame.Cameras;
 using ParkingGame.CustomAddons;
@@ -15,10 +15,17 @@ public static class FireLevel
 
 	public static Collider TruckCollider { get; private set; }
 
-	/* Registers the fire truck prefab and the game scene's builder, as the asset and scene files would. */
+	/* Registers the fire truck prefab, the level FireLevel_1 with its fire points and the game scene's builder,
+	 * as the asset and scene files would. */
 	public static void Register()
 	{
 		Host.RegisterResource("Vehicles/" + VehicleType.Fire_truck_v2, FireTruck());
+		GameObject level = Host.MakePrefab(new GameObject("FireLevel_1"));
+		for (int i = 0; i < FirePoints.Length; i++)
+		{
+			FirePoint(level, "FirePoint" + i, FirePoints[i]);
+		}
+		Host.RegisterResource("Levels/FireLevel_1", level);
 		Host.RegisterScene(UnitySceneManager.GameSceneName, BuildScene);
 	}
 
@@ -86,10 +93,6 @@ public static class FireLevel
 
 		GameObject patrol = new GameObject("FirePatrolSystem");
 		patrol.AddComponent<FirePatrolSystem>().arrowPrefab = Arrow();
-		for (int i = 0; i < FirePoints.Length; i++)
-		{
-			FirePoint("FirePoint" + i, FirePoints[i]);
-		}
 	}
 
 	static ArrowLookAt Arrow()
@@ -106,9 +109,9 @@ public static class FireLevel
 		return arrow;
 	}
 
-	static void FirePoint(string name, Vector3 position)
+	public static FirePatrolPoint FirePoint(GameObject level, string name, Vector3 position)
 	{
-		GameObject go = new GameObject(name);
+		GameObject go = Child(level, name);
 		go.transform.position = position;
 		FirePatrolPoint point = go.AddComponent<FirePatrolPoint>();
 		point.additionalTime = 5f;
@@ -127,6 +130,7 @@ public static class FireLevel
 		Host.SetField(point, "parkingSpotModel", model);
 		Host.SetField(point, "pointAnimationSpeed", 0.5f);
 		Host.SetField(point, "firePatrolPointTrigger", trigger);
+		return point;
 	}
 
 	static GameObject Child(GameObject parent, string name)

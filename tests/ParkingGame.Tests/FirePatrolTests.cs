@@ -103,7 +103,23 @@ public class FirePatrolTests : GameTest
 		Assert.NotNull(Game.Vehicle);
 		Assert.True(Patrol.currentPatrolPoint.IsActive);
 
-		// With multipleLevels each press picks one of FireLevel_1..5, never the one it picked last.
+		// FireLevel_2..5: the fire points of FireLevel_1 turned by 20 degrees a level; the first point's
+		// parking spot is placed by its saved element parameters.
+		for (int n = 2; n <= 5; n++)
+		{
+			GameObject fireLevel = Host.MakePrefab(new GameObject("FireLevel_" + n));
+			for (int i = 0; i < FireLevel.FirePoints.Length; i++)
+			{
+				FirePatrolPoint point = FireLevel.FirePoint(fireLevel, "FirePoint" + i, Quaternion.Euler(0, 20 * (n - 1), 0) * FireLevel.FirePoints[i]);
+				point.parkingSpot.localPosition = new Vector3(i == 0 ? n : 0, 0, 0);
+				point.SaveElementParameters();
+				point.parkingSpot.localPosition = Vector3.zero;
+			}
+			Host.RegisterResource("Levels/FireLevel_" + n, fireLevel);
+		}
+
+		// With multipleLevels each press picks one of FireLevel_1..5, never the one it picked last, and
+		// plays that level's layout.
 		button.multipleLevels = true;
 		string last = "FireLevel_0";
 		for (int i = 0; i < 8; i++)
@@ -111,10 +127,20 @@ public class FirePatrolTests : GameTest
 			Touch(button.GetComponent<ObserverCollider>());
 			Host.Step();
 			Host.Step();
+			Host.Step();
 			string name = GameSettings.Instance.levelSettings.LevelName;
 			Assert.Matches("^FireLevel_[1-5]$", name);
 			Assert.NotEqual(last, name);
 			last = name;
+			int n = name[name.Length - 1] - '0';
+			FirePatrolPoint[] points = Object.FindObjectsOfType<FirePatrolPoint>();
+			Assert.Equal(FireLevel.FirePoints.Length, points.Length);
+			foreach (FirePatrolPoint point in points)
+			{
+				int p = point.name[point.name.Length - 1] - '0';
+				Assert.True(Vector3.Distance(Quaternion.Euler(0, 20 * (n - 1), 0) * FireLevel.FirePoints[p], point.transform.position) < 1e-3f);
+				Assert.Equal(p == 0 && n > 1 ? n : 0, point.parkingSpot.localPosition.x);
+			}
 		}
 	}
 

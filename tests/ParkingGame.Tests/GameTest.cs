@@ -10,6 +10,7 @@ public abstract class GameTest
 	protected GameTest()
 	{
 		Host.Reset();
+		Settings.GameSettings.Instance.levelSettings = new Settings.LevelSettings();
 		RemotePrefsNative.Instance.ResetAllValues();
 		AdNetwork.VideoAvailable = false;
 		AdNetwork.NextVideoResult = AdNetwork.VideoResult.Closed;

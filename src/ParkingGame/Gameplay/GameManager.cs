@@ -1,8 +1,9 @@
 /*
- * Runs one level: spawns the player's vehicle from Resources ("Vehicles/<VehicleType>") at this
- * object's pose, measures it, registers it for rewind, and walks the GameState from waiting for the player through playing
- * to the end-game animation. Holds the level clocks, pause and restart, and records a finished
- * level in the saved scores.
+ * Runs one level: adds the level's objects from Resources ("Levels/<LevelName>") and places its
+ * elements by their saved parameters, spawns the player's vehicle from Resources
+ * ("Vehicles/<VehicleType>") at this object's pose, measures it and registers it for rewind, and
+ * walks the GameState from waiting for the player through playing to the end-game animation.
+ * Holds the level clocks, pause and restart, and records a finished level in the saved scores.
  */
 using System;
 using System.Collections;
@@ -115,10 +116,35 @@ namespace ParkingGame.Gameplay
 			GameSettings.Instance.loadedLevelSettings = settings.Clone();
 			LevelIndex = GameConfigDataManager.Instance.GetModeConfig(settings.GameMode).LevelNames.IndexOf(settings.LevelName);
 
+			LoadLevelObjects(settings.LevelName);
 			SpawnVehicle(settings.VehicleType);
 			VehicleLoaded?.Invoke();
 
 			FinishLoading();
+		}
+
+		/// <summary>
+		/// Instantiates the level asset, then hands each instanced element the saved parameters that
+		/// its element in the asset carries (a dictionary is not serialized, so Instantiate leaves it
+		/// out). A level without an asset keeps what its scene holds.
+		/// </summary>
+		void LoadLevelObjects(string levelName)
+		{
+			GameObject level = Resources.Load<GameObject>("Levels/" + levelName);
+			if (level == null)
+			{
+				return;
+			}
+
+			LevelElement[] saved = level.GetComponentsInChildren<LevelElement>(true);
+			LevelElement[] elements = Instantiate(level).GetComponentsInChildren<LevelElement>(true);
+			for (int i = 0; i < elements.Length; i++)
+			{
+				if (saved[i].elementParameters != null)
+				{
+					elements[i].LoadElementParameters(saved[i].elementParameters);
+				}
+			}
 		}
 
 		void SpawnVehicle(VehicleType vehicleType)
