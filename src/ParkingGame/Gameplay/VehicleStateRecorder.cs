@@ -33,7 +33,7 @@ namespace ParkingGame.Gameplay
 		/// <summary>
 		/// Slots per second of buffer, one frame recorded per played frame.
 		/// </summary>
-		public int framesPerSecond = 60;
+		private const int FramesPerSecond = 60;
 
 		private readonly Vehicle vehicle;
 		private readonly Transform[] vehicleTransforms;
@@ -50,7 +50,7 @@ namespace ParkingGame.Gameplay
 		{
 			BufferLengthSeconds = bufferLengthSeconds;
 			vehicleState = new VehicleState();
-			vehicleState.records = new VehicleRecord[Mathf.CeilToInt(bufferLengthSeconds * framesPerSecond)];
+			vehicleState.records = new VehicleRecord[Mathf.CeilToInt(bufferLengthSeconds * FramesPerSecond)];
 			for (int i = 0; i < vehicleState.records.Length; i++)
 			{
 				vehicleState.records[i] = new VehicleRecord();
