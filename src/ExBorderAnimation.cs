@@ -63,6 +63,7 @@ public class ExBorderAnimation : MonoBehaviour {
 				StopCoroutine("AlphaPingPong");
 			else
 				StopCoroutine("AlphaTo");
+			StopCoroutine("AlphaFrom");
 			AlphaRewind();	
 		}
 	}

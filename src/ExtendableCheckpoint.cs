@@ -228,7 +228,7 @@ public class ExtendableCheckpoint : Waypoint, IParkingPoint
         }
         else
         {
-          if (counter.GetText() != string.Empty)
+          if (counter != null && counter.GetText() != string.Empty)
           {
             counter.SetText(string.Empty);
           }
@@ -296,7 +296,7 @@ public class ExtendableCheckpoint : Waypoint, IParkingPoint
       {
         IsInFinishZone = false;
       }
-      if (timer.text == goText && writeText)
+      if (timer != null && timer.text == goText && writeText)
       {
         timer.text = string.Empty;
       }

@@ -1,7 +1,7 @@
 /*
  * Disables a shop button's collider and greys its renderers according to whether an IAP item, or
- * one it depends on, is owned. Awake deactivates the object, checks once before app initialization
- * and again after it. A matching purchase updates the button.
+ * one it depends on, is owned. Awake deactivates the object until a check shows it again; it checks
+ * once before app initialization and again after it. A matching purchase updates the button.
  */
 using UnityEngine;
 using IAP;
@@ -53,6 +53,7 @@ public class ShopButtonStateChangeWithIAP : MonoBehaviour
 
 	void SetState(bool inAppState)
 	{
+		gameObject.SetActive(true);
 		// Owned: the collider is enabled only when stateWithIAP is true, otherwise
 		// materialDisabled is applied; not owned is the mirror image. Example: stateWithIAP false
 		// and not owned keeps the button clickable; after purchase it loses its collider and greys

@@ -111,8 +111,7 @@ public class ShowElementWithCarrerCompleted : MonoBehaviour
 			state = StoreManager.Instance.ItemDependencyCheck (itemID, item);
 		}
 		
-		// Non-matching purchases pass false, so they also reach the performance branch of
-		// SetState.
-		SetState (state);
+		// A non-matching purchase checks the career and the store again.
+		SetState (state || StoreCheck ());
 	}
 }

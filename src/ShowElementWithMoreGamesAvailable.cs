@@ -49,9 +49,13 @@ public class ShowElementWithMoreGamesAvailable : MonoBehaviour
 	
 	void SetState(bool elementState)
 	{
-		// Only an available result changes anything, making the object active when
-		// stateWithMoreGames is false. An unavailable result leaves the active state as it was.
+		// stateWithMoreGames is the active state when more games are available; unavailability
+		// applies its opposite.
 		if (elementState)
+		{
+			gameObject.SetActive(stateWithMoreGames);
+		}
+		else
 		{
 			gameObject.SetActive(!stateWithMoreGames);
 		}

@@ -175,6 +175,7 @@ public class CleaningAreaMainCollider : MonoBehaviour
     {
         if (other.gameObject.layer == vehicleLayer)
         {
+            cnt++;
             isTriggerd = true;
             CleaningAreaManager.Instance.OnCleaningAreaEnter(thisCleaningArea);
         }
@@ -184,6 +185,11 @@ public class CleaningAreaMainCollider : MonoBehaviour
     {
         if (other.gameObject.layer == vehicleLayer)
         {
+            // The vehicle has left only when its last cleaner collider leaves.
+            if (--cnt > 0)
+            {
+                return;
+            }
             cnt = 0;
             isTriggerd = false;
             CleaningAreaManager.Instance.OnCleaningAreaExit();

@@ -102,12 +102,11 @@ public class TowGUIButton : ButtonCommand
 
   public void HideButton(TowObject towObjectToWorkWith)
   {
-    // Only the current owner clears the target, but the button is hidden on every call.
+    // Only the current owner clears the target and hides the button.
     if (towObjectToWorkWith == activeTowObject)
     {
       activeTowObject = null;
+      SwitchButton(false);
     }
-
-    SwitchButton(false);
   }
 }

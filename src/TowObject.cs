@@ -255,6 +255,7 @@ public class TowObject : MonoBehaviour
 		// with physics and joint off, and then rebinds to the new car.
 		TowState = TowedObjectState.Unitialized;
 
+		SetParent(originalParent, false);
 		myTransform.position = startPosition;
 		myTransform.rotation = startRotation;
 

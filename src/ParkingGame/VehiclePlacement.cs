@@ -117,7 +117,7 @@ namespace ParkingGame
 
 			//Cabin Front
 			CreateOutlineTile(size.cabBounds.center + Vector3.forward * (size.cabBounds.extents[axisForward] + defaultOutlineWidth / 2f),
-				size.cabBounds.size[axisSideways] + defaultOutlineWidth * 2f, defaultOutlineWidth, cabOutline.transform, "CabinFront");
+				size.totalBounds.size[axisSideways] + defaultOutlineWidth * 2f, defaultOutlineWidth, cabOutline.transform, "CabinFront");
 
 			//Cabin Left
 			CreateOutlineTile(size.cabBounds.center + Vector3.left * (size.totalBounds.extents[axisSideways] + 

@@ -18,6 +18,7 @@ public class CheckpointTests : GameTest
 {
 	Vehicle v;
 	readonly List<Waypoint> visited = new List<Waypoint>();
+	bool withTimers = true;
 
 	static GameObject Child(GameObject parent, string name)
 	{
@@ -114,7 +115,7 @@ public class CheckpointTests : GameTest
 				vvp.frame = frame.GetComponent<FrameVisual>();
 				ExtendableCheckpoint cp = go.AddComponent<ExtendableCheckpoint>();
 				cp.index = i;
-				cp.timerObj = timer;
+				cp.timerObj = withTimers ? timer : null;
 				go.AddComponent<CheckpointCountdownExtension>();
 				go.AddComponent<ICheckpointStateRecorder>();
 				go.AddComponent<ExtendableCheckpointStateRecorder>();
@@ -224,6 +225,18 @@ public class CheckpointTests : GameTest
 		Assert.Equal("3", Counter);
 		Host.Run(2.7f);
 		Assert.Equal(new Waypoint[] { first, first }, visited);
+	}
+
+	[Fact]
+	public void ASpotWithoutATimerObjectCanBeLeft()
+	{
+		withTimers = false;
+		ExtendableCheckpoint cp = Parking(false, 0)[0];
+		Park(cp);
+		Host.Step();
+		Assert.True(cp.IsInFinishZone);
+		Host.TriggerExit(cp.GetComponent<Collider>(), v.GetComponent<Collider>());
+		Assert.False(cp.IsInFinishZone);
 	}
 
 	[Fact]

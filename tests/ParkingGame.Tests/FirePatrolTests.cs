@@ -214,6 +214,20 @@ public class FirePatrolTests : GameTest
 	}
 
 	[Fact]
+	public void APatrolThatWakesAfterTheLevelLoadedCatchesUp()
+	{
+		LoadLevel();
+		ArrowLookAt arrow = Patrol.arrowPrefab;
+		Object.Destroy(Patrol.gameObject);
+		Host.Step();
+		GameObject late = new GameObject("LatePatrol");
+		late.SetActive(false);
+		late.AddComponent<FirePatrolSystem>().arrowPrefab = arrow;
+		late.SetActive(true);
+		Assert.True(Patrol.currentPatrolPoint.IsActive);
+	}
+
+	[Fact]
 	public void TimeBudgetAddsDistanceTimeFadingBaseTimeAndAShrinkingStartBonus()
 	{
 		RemotePrefsNative.Instance.SetFloat(FirePatrolSystem.key_XML_Min_Search_Distance, 155);

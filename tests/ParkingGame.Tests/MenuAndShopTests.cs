@@ -51,7 +51,7 @@ public class MenuAndShopTests : GameTest
 		// Before start-up: the store's answer (nothing paid); the item count is not asked yet.
 		Assert.True(On(ads));
 		Assert.False(On(kids));
-		Assert.False(On(button));
+		Assert.True(On(button));
 		Assert.True(button.GetComponent<Collider>().enabled);
 		Assert.True(On(continues));
 
@@ -140,6 +140,12 @@ public class MenuAndShopTests : GameTest
 		Assert.Same(normal, dubai.GetComponent<Renderer>().sharedMaterial);
 		Assert.Same(disabled, sandbox.GetComponent<Renderer>().sharedMaterial);
 
+		// An unrelated purchase keeps each look.
+		SetBought(IAPItemID.iap_currency_pack_3k);
+		StoreManager.Instance.Purchase(IAPItemID.iap_currency_pack_3k);
+		Assert.Same(normal, dubai.GetComponent<Renderer>().sharedMaterial);
+		Assert.Same(disabled, sandbox.GetComponent<Renderer>().sharedMaterial);
+
 		SetBought(IAPItemID.iap_deluxe);
 		StoreManager.Instance.Purchase(IAPItemID.iap_deluxe);
 		Assert.Same(normal, sandbox.GetComponent<Renderer>().sharedMaterial);
@@ -159,7 +165,7 @@ public class MenuAndShopTests : GameTest
 		Assert.All(new[] { moreGames, iconsA, iconsB, gameCenter, review }, c => Assert.True(On(c)));
 
 		Initialize();
-		Assert.False(On(moreGames));
+		Assert.True(On(moreGames));
 		Assert.False(On(iconsA));
 		Assert.True(On(iconsB));
 		Assert.False(On(gameCenter));
@@ -171,6 +177,10 @@ public class MenuAndShopTests : GameTest
 		iconsB.gameObject.SetActive(false);
 		iconsB.gameObject.SetActive(true);
 		Assert.False(On(iconsB));
+		CrossPromotion.MoreGamesAvailable = false;
+		moreGames.gameObject.SetActive(false);
+		moreGames.gameObject.SetActive(true);
+		Assert.False(On(moreGames));
 	}
 
 	[Fact]

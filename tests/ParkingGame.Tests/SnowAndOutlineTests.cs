@@ -126,6 +126,13 @@ public class SnowAndOutlineTests : GameTest
 		Enter(areas[0]);
 		Assert.True(plow.isTriggerd);
 		Assert.True(plow.trailsObjects[0].go.activeSelf);
+		// A second cleaner collider enters and leaves while the first stays inside.
+		GameObject blade = Child(plow.gameObject, "Blade");
+		blade.layer = plow.gameObject.layer;
+		Collider main = areas[0].mainCollider.GetComponent<Collider>();
+		Host.TriggerEnter(main, blade.AddComponent<BoxCollider>());
+		Host.TriggerExit(main, blade.GetComponent<Collider>());
+		Assert.True(plow.isTriggerd);
 		Plow(areas[0], 0, 2);
 		Assert.Equal(0.5f, icons[0].fill.localScale.x, 3);
 		Plow(areas[0], 2, 4);

@@ -209,6 +209,14 @@ public class TowTests : GameTest
 		Assert.True(tow.GetComponent<Rigidbody>().isKinematic);
 		Assert.False(light.activeSelf);
 		AssertInput(true);
+
+		// A restart while the object rides busy on the car anchor leaves it behind at its start.
+		button.Press();
+		Host.Run(1.2f);
+		Assert.Same(carAnchor, tow.transform.parent);
+		GameManager.Instance.RestartLevel();
+		Assert.Null(tow.transform.parent);
+		Assert.Equal(new Vector3(0, 0, -8), tow.transform.position);
 	}
 
 	[Fact]
@@ -301,6 +309,22 @@ public class TowTests : GameTest
 		Assert.Equal(TowedObjectState.Hooked, tow.TowState);
 		Assert.Same(GameManager.Instance.Trailer.transform, Wheel0Parent);
 		AssertInput(true);
+	}
+
+	[Fact]
+	public void TheButtonStaysWithTheObjectThatSignedUpLast()
+	{
+		Level(false, false);
+		TowObject second = Object.Instantiate(tow.gameObject).GetComponent<TowObject>();
+		Host.Step();
+		Collider cab = Cab.GetComponent<Collider>();
+		Host.TriggerEnter(trigger, cab);
+		Host.TriggerEnter(second.GetComponentInChildren<TowObjectTrigger>().GetComponent<Collider>(), cab);
+		Host.TriggerExit(trigger, cab);
+		Assert.True(Shown);
+		button.Press();
+		Assert.Equal(TowedObjectState.Busy, second.TowState);
+		Assert.Equal(TowedObjectState.Free, tow.TowState);
 	}
 
 	[Fact]

@@ -75,8 +75,9 @@ namespace ParkingGame.FirePatrol
             if (FirePatrolSystem.Instance.achievedPatrolPointsBest < 3)
             {
                 EnableFirePatroPopup = true;
-                // The popup handler removes itself when tapped, so it does not stack within a
-                // level; it is not removed if the level loads again first.
+                // The popup handler removes itself when tapped, and is removed before it is added
+                // again, so it does not stack when the level loads again first.
+                firePatrolPopupObserver.TouchUp -= FirePatrolPopupObserver_TouchUp;
                 firePatrolPopupObserver.TouchUp += FirePatrolPopupObserver_TouchUp;
             }
 
@@ -89,8 +90,11 @@ namespace ParkingGame.FirePatrol
 
             EnableProgressCircle(false);
 
-            // These subscriptions are added on each level load without removing earlier ones, so a
-            // second load doubles the handlers.
+            // These subscriptions are removed before they are added on each level load, so a second
+            // load does not double the handlers.
+            FirePatrolSystem.Instance.AchievedPatrolPointsCountChange -= Instance_AchievedPatrolPointsCountChange;
+            FirePatrolSystem.Instance.FireFightingStarts -= Instance_FireFightingStarts;
+            FirePatrolSystem.Instance.SetFirePatrolPoint -= Instance_SetFirePatrolPoint;
             FirePatrolSystem.Instance.AchievedPatrolPointsCountChange += Instance_AchievedPatrolPointsCountChange;
             FirePatrolSystem.Instance.FireFightingStarts += Instance_FireFightingStarts;
             FirePatrolSystem.Instance.SetFirePatrolPoint += Instance_SetFirePatrolPoint;
@@ -246,6 +250,8 @@ namespace ParkingGame.FirePatrol
                 progressCircleState = val;
                 if (val)
                 {
+                    // A hide that is still pending would deactivate the circle when this show ends.
+                    progressCircleAnim.AnimationFinished -= ProgressCircleAnim_AnimationFinished;
                     progressCircle.SetActive(true);
                     fireProgressImage.fillAmount = 0;
                     progressCircleAnim.Play();

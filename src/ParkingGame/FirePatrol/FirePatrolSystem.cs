@@ -303,12 +303,13 @@ namespace ParkingGame.FirePatrol
                 CameraSettingsManager_Instance_CameraPositionChanged;
 
             // Awake may run after the game manager has already loaded the level or vehicle; these
-            // calls catch up on events that were missed.
-            if (ParkingGame.Gameplay.GameManager.Instance.IsLevelLoaded)
-                Instance_LevelLoaded();
-
+            // calls catch up on events that were missed, the vehicle first, because choosing a
+            // target needs it.
             if (ParkingGame.Gameplay.GameManager.Instance.Vehicle != null)
                 Instance_VehicleLoaded();
+
+            if (ParkingGame.Gameplay.GameManager.Instance.IsLevelLoaded)
+                Instance_LevelLoaded();
 
             MenuManager.Instance.MenuClosed += MenuManager_Instance_MenuClosed;
         }
@@ -330,7 +331,7 @@ namespace ParkingGame.FirePatrol
         {
             // Closing the continue menu counts as refusal only while an offer is pending. This
             // also covers the close that Wvac_ConditionFailedEvent triggers itself, which is then
-            // ignored because videoHandling is still set.
+            // ignored because videoHandling is already cleared.
             if (obj.name == continueVideoAdMenu)
             {
                 if (videoHandling)
@@ -471,9 +472,9 @@ namespace ParkingGame.FirePatrol
             wvac.ConditionFullfilledEvent -= ConditionFullfilledEvent;
             wvac.ConditionFailedEvent -= Wvac_ConditionFailedEvent;
             ParkingGame.Gameplay.GameManager.Instance.PauseLevel(false);
+            videoHandling = false;
             MenuManager.Instance.CloseMenu(continueVideoAdMenu);
             EndPatrol();
-            videoHandling = false;
         }
         WatchVideoAdCondition wvac;
 
