@@ -124,6 +124,17 @@ public class TowTests : GameTest
 		get { return tow.myWheels.allWheels[0].transform.parent; }
 	}
 
+	/* Loads the level with a trailer, starts play (rewind records from then on) and enters the object's trigger. */
+	void PlayWithATrailerAtTheObject()
+	{
+		Level(true);
+		Cab.transform.position += Vector3.forward;
+		Host.Step();
+		Host.Step();
+		Assert.True(GameManager.Instance.IsGameStarted);
+		Host.TriggerEnter(trigger, Cab.GetComponent<Collider>());
+	}
+
 	static void AssertInput(bool on)
 	{
 		Assert.Equal(on, !DragObserver.BlockTouches);
@@ -272,12 +283,7 @@ public class TowTests : GameTest
 	[Fact]
 	public void RewindingAHookedObjectPutsItBackAndStopResumesTheHook()
 	{
-		Level(true);
-		Cab.transform.position += Vector3.forward;
-		Host.Step();
-		Host.Step();
-		Assert.True(GameManager.Instance.IsGameStarted);
-		Host.TriggerEnter(trigger, Cab.GetComponent<Collider>());
+		PlayWithATrailerAtTheObject();
 		button.Press();
 		Host.Run(2f);
 		// Pulled part of the way in by the joint.
@@ -330,11 +336,7 @@ public class TowTests : GameTest
 	[Fact]
 	public void RewindingToBeforeAReleaseKeepsTheObjectHooked()
 	{
-		Level(true);
-		Cab.transform.position += Vector3.forward;
-		Host.Step();
-		Host.Step();
-		Host.TriggerEnter(trigger, Cab.GetComponent<Collider>());
+		PlayWithATrailerAtTheObject();
 		button.Press();
 		Host.Run(7f);
 		button.Press();
@@ -352,11 +354,7 @@ public class TowTests : GameTest
 	[Fact]
 	public void RewindingToBeforeThePressFreesTheObjectAndGivesInputAndButtonBack()
 	{
-		Level(true);
-		Cab.transform.position += Vector3.forward;
-		Host.Step();
-		Host.Step();
-		Host.TriggerEnter(trigger, Cab.GetComponent<Collider>());
+		PlayWithATrailerAtTheObject();
 		Host.Run(1f);
 		button.Press();
 		Host.Run(1f);
