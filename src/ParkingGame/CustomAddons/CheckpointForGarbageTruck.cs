@@ -43,7 +43,7 @@ namespace ParkingGame.CustomAddons
         #endregion
         CarCameras cam;
         VehicleVisualPlacement vehiclePlacement;
-        MakeSpriteTransparentWithGameRecorderState mst;
+        MakeSpriteTransparentWithGameRecorderState spriteTransparency;
         #endregion
 
         #region Destroy
@@ -119,8 +119,7 @@ namespace ParkingGame.CustomAddons
         {
             BlockSteeringButtons = true;
             EnableTrash = false;
-            TrashController trashCtrl = FindObjectOfType<TrashController>();
-            trashCtrl.PlayAnim();
+            FindObjectOfType<TrashController>().PlayAnim();
             // The coroutine is started by name so that StopCoroutine("RunCameraAnim") in StopAll
             // can stop it.
             StartCoroutine("RunCameraAnim");
@@ -250,7 +249,7 @@ namespace ParkingGame.CustomAddons
                 if (value != _enableTrash)
                 {
                     _enableTrash = value;
-                    trashTrans.gameObject.SetActive(value);
+                    trashTrans.SetActive(value);
                 }
             }
         }
@@ -303,19 +302,19 @@ namespace ParkingGame.CustomAddons
         {
             set
             {
-                if (!mst)
+                if (!spriteTransparency)
                 {
-                    mst = FindObjectOfType<MakeSpriteTransparentWithGameRecorderState>();
+                    spriteTransparency = FindObjectOfType<MakeSpriteTransparentWithGameRecorderState>();
                 }
-                if (mst)
+                if (spriteTransparency)
                 {
                     if (value)
                     {
-                        mst.SetState(mst.stateTransparent);
+                        spriteTransparency.SetState(spriteTransparency.stateTransparent);
                     }
                     else
                     {
-                        mst.SetState(GameStateRecorder.RecorderState.Recording);
+                        spriteTransparency.SetState(GameStateRecorder.RecorderState.Recording);
                     }
                 }
             }

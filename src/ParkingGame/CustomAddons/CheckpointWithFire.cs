@@ -308,10 +308,10 @@ namespace ParkingGame.CustomAddons
         {
             base.ResetObjectState();
             _enableWaterCannon = false;
-            MakeSpriteTransparentWithGameRecorderState mst = FindObjectOfType<MakeSpriteTransparentWithGameRecorderState>();
-            if (mst && mst.isTransparent)
+            MakeSpriteTransparentWithGameRecorderState spriteTransparency = FindObjectOfType<MakeSpriteTransparentWithGameRecorderState>();
+            if (spriteTransparency && spriteTransparency.isTransparent)
             {
-                mst.SetState(GameStateRecorder.RecorderState.Recording);
+                spriteTransparency.SetState(GameStateRecorder.RecorderState.Recording);
             }
         }
     }

@@ -59,9 +59,8 @@ namespace ParkingGame.FirePatrol
 
         void UpdateFireFightPoints()
         {
-            int fireFightPointsVal = 0;
             // Shows the best score saved by FirePatrolSystem, or 0 if nothing has been saved yet.
-            fireFightPointsVal = PlayerPrefs.GetInt(FirePatrolSystem.key_pref_achievedPatrolPointsBest, 0);
+            int fireFightPointsVal = PlayerPrefs.GetInt(FirePatrolSystem.key_pref_achievedPatrolPointsBest, 0);
             
             fireFightPoints.text = fireFightPointsVal.ToString();
             fireFightPoints.Commit();

@@ -51,7 +51,7 @@ namespace ParkingGame.FirePatrol
         public bool IsInParkingZone { get; private set; }
 
         ParticleSystem[] particles;
-        Material pointAnimation;
+        Material parkingSpotMaterial;
         Vector2 animOffset;
 
         private WaterCannonController waterCannon;
@@ -73,7 +73,7 @@ namespace ParkingGame.FirePatrol
             base.Awake();
 
             particles = GetComponentsInChildren<ParticleSystem>(true);
-            pointAnimation = parkingSpotModel.GetComponent<Renderer>().sharedMaterial;
+            parkingSpotMaterial = parkingSpotModel.GetComponent<Renderer>().sharedMaterial;
 
             // Starts inactive; isActive starts true, so this assignment really runs the setter,
             // which stops particles, hides the mark and resets state.
@@ -106,7 +106,7 @@ namespace ParkingGame.FirePatrol
             {
                 if (ParkingSpotEnabled)
                 {
-                    pointAnimation.mainTextureOffset = animOffset;
+                    parkingSpotMaterial.mainTextureOffset = animOffset;
                     // Scrolls the mark texture; the offset is wrapped into -1..1 so the float does
                     // not grow without bound.
                     animOffset.y += pointAnimationSpeed * Time.smoothDeltaTime;
@@ -217,12 +217,12 @@ namespace ParkingGame.FirePatrol
             }
         }
 
-        bool enablePartic = true;
+        bool particlesEnabled = true;
         public void EnableParticles(bool _enable)
         {
-            if (enablePartic != _enable)
+            if (particlesEnabled != _enable)
             {
-                enablePartic = _enable;
+                particlesEnabled = _enable;
 
                 foreach (ParticleSystem ps in particles)
                 {
@@ -376,17 +376,16 @@ namespace ParkingGame.FirePatrol
 
                 additionalTime = (float)elementParameters["additionalTime"];
 
-                Vector3 tempRot = cameraTrans.localEulerAngles;
+                Vector3 cameraAngles = cameraTrans.localEulerAngles;
                 // Wraps yaw into 0..360; for example -30 becomes 330 and 400 becomes 40.
-                tempRot.y = tempRot.y % 360f;
-                if (tempRot.y < 0)
-                    tempRot.y += 360f;
+                cameraAngles.y = cameraAngles.y % 360f;
+                if (cameraAngles.y < 0)
+                    cameraAngles.y += 360f;
 
-                cameraTrans.localEulerAngles = tempRot;
+                cameraTrans.localEulerAngles = cameraAngles;
 
-                Vector3 tempPos = Vector3.zero;
-                Vector3 tempRota = Vector3.zero;
-                bool tempIsEnabled = false;
+                Vector3 elementPosition = Vector3.zero;
+                Vector3 elementAngles = Vector3.zero;
 
                 for (int i = 0; i < fireAndSmokeElements.Length; i++)
                 {
@@ -400,18 +399,17 @@ namespace ParkingGame.FirePatrol
                     // transform and is skipped.
                     try
                     {
-                        tempPos.x = (float)elementParameters["fireAndSmokeElements" + i.ToString() + "PositionX"];
-                        tempPos.y = (float)elementParameters["fireAndSmokeElements" + i.ToString() + "PositionY"];
-                        tempPos.z = (float)elementParameters["fireAndSmokeElements" + i.ToString() + "PositionZ"];
-                        fireAndSmokeElements[i].transform.localPosition = tempPos;
+                        elementPosition.x = (float)elementParameters["fireAndSmokeElements" + i.ToString() + "PositionX"];
+                        elementPosition.y = (float)elementParameters["fireAndSmokeElements" + i.ToString() + "PositionY"];
+                        elementPosition.z = (float)elementParameters["fireAndSmokeElements" + i.ToString() + "PositionZ"];
+                        fireAndSmokeElements[i].transform.localPosition = elementPosition;
 
-                        tempRota.x = (float)elementParameters["fireAndSmokeElements" + i.ToString() + "RotationX"];
-                        tempRota.y = (float)elementParameters["fireAndSmokeElements" + i.ToString() + "RotationY"];
-                        tempRota.z = (float)elementParameters["fireAndSmokeElements" + i.ToString() + "RotationZ"];
-                        fireAndSmokeElements[i].transform.localEulerAngles = tempRota;
+                        elementAngles.x = (float)elementParameters["fireAndSmokeElements" + i.ToString() + "RotationX"];
+                        elementAngles.y = (float)elementParameters["fireAndSmokeElements" + i.ToString() + "RotationY"];
+                        elementAngles.z = (float)elementParameters["fireAndSmokeElements" + i.ToString() + "RotationZ"];
+                        fireAndSmokeElements[i].transform.localEulerAngles = elementAngles;
 
-                        tempIsEnabled = (bool)elementParameters["fireAndSmokeElements" + i.ToString() + "enabled"];
-                        fireAndSmokeElements[i].SetActive(tempIsEnabled);
+                        fireAndSmokeElements[i].SetActive((bool)elementParameters["fireAndSmokeElements" + i.ToString() + "enabled"]);
                     }
                     catch
                     {

@@ -128,7 +128,7 @@ namespace ParkingGame.FirePatrol
                 // resetting to 0.
                 if (pointsCnt > 0)
                 {
-                    scoreAnim.AnimationFinished += ScoreAnim_AnimationFinished_1;
+                    scoreAnim.AnimationFinished += ScoreAnim_ForwardFinished;
                     scoreAnim.Play();
 
                     int notificationIndex = Random.Range(0, notificationTexts.Length);
@@ -157,17 +157,17 @@ namespace ParkingGame.FirePatrol
         /// The score pops out and then, in a second handler, plays back in and stops; each handler
         /// swaps itself out so each runs once.
         /// </summary>
-        void ScoreAnim_AnimationFinished_1(GameObjectAnimation obj)
+        void ScoreAnim_ForwardFinished(GameObjectAnimation obj)
         {
-            scoreAnim.AnimationFinished -= ScoreAnim_AnimationFinished_1;
-            scoreAnim.AnimationFinished += ScoreAnim_AnimationFinished_2;
+            scoreAnim.AnimationFinished -= ScoreAnim_ForwardFinished;
+            scoreAnim.AnimationFinished += ScoreAnim_ReverseFinished;
             
             scoreAnim.PlayReverse();
         }
         
-        void ScoreAnim_AnimationFinished_2(GameObjectAnimation obj)
+        void ScoreAnim_ReverseFinished(GameObjectAnimation obj)
         {
-            scoreAnim.AnimationFinished -= ScoreAnim_AnimationFinished_2;
+            scoreAnim.AnimationFinished -= ScoreAnim_ReverseFinished;
             scoreAnim.Stop();
         }
 

@@ -12,11 +12,6 @@ namespace ParkingGame.FirePatrol
 {
     public class FirePatrolSystem : LevelElement
     {
-        /// <summary>
-        ///     Calculations type
-        ///     0 =  Mathf.Abs(vehiclePos.x - patrolPos.x) + Mathf.Abs(vehiclePos.z - patrolPos.z)
-        ///     1 =  Vector3.Distance(vehiclePos, patrolPos)
-        /// </summary>
         public static string key_pref_achievedPatrolPointsBest = "achievedPatrolPointsBest";
 
         public static string key_XML_TimePerDistance = "FP_Time_Per_Distance";
@@ -50,7 +45,7 @@ namespace ParkingGame.FirePatrol
         public static string key_XML_VideoAdBonusTime = "FP_VideoAdBonusTime";
         
         private bool videoHandling;
-        private int videoAttempOnThisPoint;
+        private int videoAttemptsThisRun;
 
         public int achievedPatrolPointsBest;
         public int achievedPatrolPoints;
@@ -98,9 +93,9 @@ namespace ParkingGame.FirePatrol
         private ArrowLookAt arrowLookAtCabin;
         private Vehicle vehicle;
         private Vector3 relativePos;
-        private Vector3 temp;
-        private Quaternion rrotation;
-        private bool parkingStated;
+        private Vector3 yawAngles;
+        private Quaternion lookRotation;
+        private bool parkingStarted;
         private bool goToNextPoint;
         private bool isHighScore;
         private FirePatrolStarsBar firePatrolStarsBar;
@@ -111,6 +106,11 @@ namespace ParkingGame.FirePatrol
 
         #region external parameters
 
+        /// <summary>
+        ///     Calculations type
+        ///     0 =  Mathf.Abs(vehiclePos.x - patrolPos.x) + Mathf.Abs(vehiclePos.z - patrolPos.z)
+        ///     1 =  Vector3.Distance(vehiclePos, patrolPos)
+        /// </summary>
         public int DistanceCalculationsType { get; private set; }
 
         /// <summary>
@@ -175,7 +175,7 @@ namespace ParkingGame.FirePatrol
 
         #endregion
 
-        private bool TryShowVideoAdOutOfTime()
+        private bool CanShowVideoAdOutOfTime()
         {
             if (!VideoAdRequest.IsVideoAdAvailable(VideoAdRequest.VideoAdVariant.CRASH) ||
                 MenuManager.Instance.GetMenu(continueVideoAdMenu) == null)
@@ -330,12 +330,12 @@ namespace ParkingGame.FirePatrol
         private void MenuManager_Instance_MenuClosed(MenuWindow obj)
         {
             // Closing the continue menu counts as refusal only while an offer is pending. This
-            // also covers the close that Wvac_ConditionFailedEvent triggers itself, which is then
+            // also covers the close that ConditionFailedEvent triggers itself, which is then
             // ignored because videoHandling is already cleared.
             if (obj.name == continueVideoAdMenu)
             {
                 if (videoHandling)
-                    Wvac_ConditionFailedEvent(null);
+                    ConditionFailedEvent(null);
             }
         }
 
@@ -352,7 +352,7 @@ namespace ParkingGame.FirePatrol
 
         private void Update()
         {
-            if (!endGame && ParkingGame.Gameplay.GameManager.Instance.IsGameStarted && !ParkingGame.Gameplay.GameManager.Instance.IsPaused && Time.timeScale > 0.99f && !parkingStated)
+            if (!endGame && ParkingGame.Gameplay.GameManager.Instance.IsGameStarted && !ParkingGame.Gameplay.GameManager.Instance.IsPaused && Time.timeScale > 0.99f && !parkingStarted)
             {
                 if (goToNextPoint == false)
                 {
@@ -375,16 +375,16 @@ namespace ParkingGame.FirePatrol
                     // pause.
                     if (TimeLeft <= 0 && !videoHandling)
                     {
-                        // The video offer is made at most once per run: videoAttempOnThisPoint is
-                        // reset only on level load, despite its name. It is also skipped when no
+                        // The video offer is made at most once per run: videoAttemptsThisRun is
+                        // reset only on level load. It is also skipped when no
                         // ad or no continue menu is available.
-                        if (videoAttempOnThisPoint == 0 && TryShowVideoAdOutOfTime())
+                        if (videoAttemptsThisRun == 0 && CanShowVideoAdOutOfTime())
                         {
                             videoHandling = true;
                             ParkingGame.Gameplay.GameManager.Instance.PauseLevel(true);
                             MenuManager.Instance.OpenMenu(continueVideoAdMenu, true);
-                            wvac.ConditionFullfilledEvent += ConditionFullfilledEvent;
-                            wvac.ConditionFailedEvent += Wvac_ConditionFailedEvent;
+                            watchVideoAdCondition.ConditionFullfilledEvent += ConditionFullfilledEvent;
+                            watchVideoAdCondition.ConditionFailedEvent += ConditionFailedEvent;
                         }
                         else
                         {
@@ -400,19 +400,19 @@ namespace ParkingGame.FirePatrol
                 // target.
                 ArrowEnabled = !currentPatrolPoint.IsInParkingZone;
 
-                if (parkingStated)
+                if (parkingStarted)
                 {
                     timeSinceFireFightStarted =
-                        ((ParkingGame.Gameplay.GameManager.Instance.ElapsedTime - fireFightStarted));
+                        ParkingGame.Gameplay.GameManager.Instance.ElapsedTime - fireFightStarted;
                     // Progress runs from 0 to 1 over extinctionTime seconds. At the default of 5,
                     // particles stop after 3 seconds and the point is finished at 5.
                     fireFightProgress = timeSinceFireFightStarted / extinctionTime;
 
                     if (fireFightProgress >= 1.0f)
                     {
-                        // parkingStated is cleared before the next target is chosen so that this
+                        // parkingStarted is cleared before the next target is chosen so that this
                         // branch finishes the point only once.
-                        parkingStated = false;
+                        parkingStarted = false;
                         FinishCurrentExtinction();
                         // Progress is clamped after finishing, so listeners read exactly 1 and not
                         // an overshoot.
@@ -427,14 +427,14 @@ namespace ParkingGame.FirePatrol
                 {
                     // Only yaw is kept, so the arrow turns on the ground plane. The Lerp factor of
                     // deltaTime * 2 smooths the turn, and the cabin arrow copies the result.
-                    relativePos = currentPatrolPoint.transform.position - (arrowTransform).position;
-                    rrotation = Quaternion.LookRotation(relativePos);
-                    temp = rrotation.eulerAngles;
-                    temp.z = 0.0f;
-                    temp.x = 0.0f;
-                    (arrowTransform).rotation = Quaternion.Lerp((arrowTransform).rotation, Quaternion.Euler(temp),
+                    relativePos = currentPatrolPoint.transform.position - arrowTransform.position;
+                    lookRotation = Quaternion.LookRotation(relativePos);
+                    yawAngles = lookRotation.eulerAngles;
+                    yawAngles.z = 0.0f;
+                    yawAngles.x = 0.0f;
+                    arrowTransform.rotation = Quaternion.Lerp(arrowTransform.rotation, Quaternion.Euler(yawAngles),
                         Time.deltaTime * 2.0f);
-                    arrowTransformCabin.rotation = (arrowTransform).rotation;
+                    arrowTransformCabin.rotation = arrowTransform.rotation;
                 }
             }
 
@@ -465,23 +465,23 @@ namespace ParkingGame.FirePatrol
         /// This is also reached with a null argument when the continue menu is closed while the
         /// offer is pending. Declining and closing both end the run the same way.
         /// </summary>
-        private void Wvac_ConditionFailedEvent(ButtonConditionAsync obj)
+        private void ConditionFailedEvent(ButtonConditionAsync obj)
         {
             // Both handlers are removed first so that a later ad result cannot fire into a
             // finished run.
-            wvac.ConditionFullfilledEvent -= ConditionFullfilledEvent;
-            wvac.ConditionFailedEvent -= Wvac_ConditionFailedEvent;
+            watchVideoAdCondition.ConditionFullfilledEvent -= ConditionFullfilledEvent;
+            watchVideoAdCondition.ConditionFailedEvent -= ConditionFailedEvent;
             ParkingGame.Gameplay.GameManager.Instance.PauseLevel(false);
             videoHandling = false;
             MenuManager.Instance.CloseMenu(continueVideoAdMenu);
             EndPatrol();
         }
-        WatchVideoAdCondition wvac;
+        WatchVideoAdCondition watchVideoAdCondition;
 
         void ConditionFullfilledEvent(ButtonConditionAsync obj)
         {
-            wvac.ConditionFullfilledEvent -= ConditionFullfilledEvent;
-            wvac.ConditionFailedEvent -= Wvac_ConditionFailedEvent;
+            watchVideoAdCondition.ConditionFullfilledEvent -= ConditionFullfilledEvent;
+            watchVideoAdCondition.ConditionFailedEvent -= ConditionFailedEvent;
 
             // Adding the bonus to the deadline, not to TimeLeft, keeps it in effect. At the
             // default of 20, a run that timed out at 0 resumes with 20 seconds.
@@ -495,7 +495,7 @@ namespace ParkingGame.FirePatrol
                 firePatrolStarsBar.WarningAnim = false;
             }
 
-            videoAttempOnThisPoint++;
+            videoAttemptsThisRun++;
             // Both finish and cancel unpause the level, so a cancelled countdown cannot leave the
             // game paused.
             MessageManager.Instance.CountdownFinished += MessageManager_Instance_CountdownFinished;
@@ -592,8 +592,8 @@ namespace ParkingGame.FirePatrol
         bool endGame;
         private void Instance_LevelLoaded()
         {
-            wvac = (WatchVideoAdCondition)MenuManager.Instance.GetMenu(continueVideoAdMenu).gameObject.GetComponentInChildren(typeof(WatchVideoAdCondition), true);
-            videoAttempOnThisPoint = 0;
+            watchVideoAdCondition = (WatchVideoAdCondition)MenuManager.Instance.GetMenu(continueVideoAdMenu).gameObject.GetComponentInChildren(typeof(WatchVideoAdCondition), true);
+            videoAttemptsThisRun = 0;
             isHighScore = false;
             highScoreDiff = 0;
             // The property setter is used so that listeners see the reset to zero; being zero, it
@@ -792,23 +792,23 @@ namespace ParkingGame.FirePatrol
             // it every frame, so extra time must be added here and not to TimeLeft.
             patrolPoint_MaxTime = ParkingGame.Gameplay.GameManager.Instance.ElapsedTime_v2 + patrolPoint_Time;
 
-            firePatrolStarsBar.timeAnim.AnimationFinished += TimeAnim_AnimationFinished_1;
+            firePatrolStarsBar.timeAnim.AnimationFinished += TimeAnim_ForwardFinished;
             firePatrolStarsBar.timeAnim.Play();
         }
 
-        private void TimeAnim_AnimationFinished_1(GameObjectAnimation obj)
+        private void TimeAnim_ForwardFinished(GameObjectAnimation obj)
         {
-            firePatrolStarsBar.timeAnim.AnimationFinished -= TimeAnim_AnimationFinished_1;
+            firePatrolStarsBar.timeAnim.AnimationFinished -= TimeAnim_ForwardFinished;
             // The full budget is shown at the midpoint of the bar animation, between the forward
             // and reverse plays. Update overwrites it with the live value once driving resumes.
             SetTimeLeft(patrolPoint_Time);
-            firePatrolStarsBar.timeAnim.AnimationFinished += TimeAnim_AnimationFinished_2;
+            firePatrolStarsBar.timeAnim.AnimationFinished += TimeAnim_ReverseFinished;
             firePatrolStarsBar.timeAnim.PlayReverse();
         }
 
-        private void TimeAnim_AnimationFinished_2(GameObjectAnimation obj)
+        private void TimeAnim_ReverseFinished(GameObjectAnimation obj)
         {
-            firePatrolStarsBar.timeAnim.AnimationFinished -= TimeAnim_AnimationFinished_2;
+            firePatrolStarsBar.timeAnim.AnimationFinished -= TimeAnim_ReverseFinished;
         }
 
         /// <summary>
@@ -824,7 +824,7 @@ namespace ParkingGame.FirePatrol
             fireFightStarted = ParkingGame.Gameplay.GameManager.Instance.ElapsedTime;
             patrolPoint.ParkingStarted -= Item_ParkingStarted;
             fireFightProgress = 0;
-            parkingStated = true;
+            parkingStarted = true;
             goToNextPoint = false;
             OnFireFightingStarts();
         }
@@ -874,7 +874,7 @@ namespace ParkingGame.FirePatrol
         private void Reset()
         {
             fireFightProgress = 0;
-            parkingStated = false;
+            parkingStarted = false;
             goToNextPoint = true;
         }
 
