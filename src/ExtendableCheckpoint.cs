@@ -33,7 +33,7 @@ public class ExtendableCheckpoint : Waypoint, IParkingPoint
   private readonly string stopText = "STOP!";
   private GameObject timerObjectInstance;
 
-  private bool IsBusIndicator;
+  private bool busIndicatorShown;
   private exSpriteFont timer;
   private int collidersCount;
 
@@ -44,7 +44,7 @@ public class ExtendableCheckpoint : Waypoint, IParkingPoint
   private FrameVisual outlineFrame;
   private GameObject arrow;
 
-  private VehicleVisualPlacement vvp;
+  private VehicleVisualPlacement visualPlacement;
 
   public bool IsInFinishZone
   {
@@ -97,7 +97,7 @@ public class ExtendableCheckpoint : Waypoint, IParkingPoint
   protected override void Start()
   {
     base.Start();
-    vvp = GetComponent<VehicleVisualPlacement>();
+    visualPlacement = GetComponent<VehicleVisualPlacement>();
 
     myExtension = GetComponent<ICheckpointExtension>();
     if (GameManager.Instance.Vehicle != null)
@@ -211,10 +211,10 @@ public class ExtendableCheckpoint : Waypoint, IParkingPoint
           myExtension.StartExtension();
           isRegistered = true;
         }
-        if (!IsBusIndicator)
+        if (!busIndicatorShown)
         {
           OnShowBusIndicator();
-          IsBusIndicator = true;
+          busIndicatorShown = true;
         }
       }
       else if (myExtension.IsRegistered)
@@ -249,10 +249,10 @@ public class ExtendableCheckpoint : Waypoint, IParkingPoint
         // Precision is only recomputed on this branch, so EndZone in later frames uses the value
         // from the last frame that was not passing.
         CalculateParkingPrecision();
-        if (IsBusIndicator)
+        if (busIndicatorShown)
         {
           OnHideBusIndicator();
-          IsBusIndicator = false;
+          busIndicatorShown = false;
         }
       }
     }
@@ -403,7 +403,7 @@ public class ExtendableCheckpoint : Waypoint, IParkingPoint
     }
     SetVehiclePlacementFrameColor(0.0f);
     collidersCount = 0;
-    IsBusIndicator = false;
+    busIndicatorShown = false;
     enabled = true;
     IsInFinishZone = false;
     #region ICheckpointExtension handling
@@ -455,9 +455,9 @@ public class ExtendableCheckpoint : Waypoint, IParkingPoint
     //set active state for fixed finish marker model
     if (outlineFrame == null)
     {
-      if (vvp != null && vvp.useFixedFinishMarker)
+      if (visualPlacement != null && visualPlacement.useFixedFinishMarker)
       {
-       vvp.SetVisibilityForFixedFinishMarker(visibility);
+       visualPlacement.SetVisibilityForFixedFinishMarker(visibility);
       }
 
       if (arrow != null)
@@ -536,7 +536,7 @@ public class ExtendableCheckpoint : Waypoint, IParkingPoint
       if (waypointVisual)
       {
         GameObject go = Resources.Load(waypointVisualPath) as GameObject;
-        go = (GameObject)Instantiate(go);
+        go = Instantiate(go);
 
         waypointVisualInstance = go.GetComponent<WaypointVisual>();
       }
@@ -587,7 +587,7 @@ public class ExtendableCheckpoint : Waypoint, IParkingPoint
 
   private void CalculateParkingPrecision()
   {
-    ParkingPrecision = CalculatePrecisionMultiplayer();
+    ParkingPrecision = CalculatePrecisionMultiplier();
   }
 
   private bool EndZone()
@@ -595,7 +595,7 @@ public class ExtendableCheckpoint : Waypoint, IParkingPoint
     return IsInFinishZoneStopped && (ParkingPrecision >= requiredPrecision);
   }
 
-  public float CalculatePrecisionMultiplayer()
+  public float CalculatePrecisionMultiplier()
   {
     distances = CalculateDistances(GetTruckPlacement(), GetTrailerPlacement());
     distance = distances.Sum();
@@ -629,14 +629,14 @@ public class ExtendableCheckpoint : Waypoint, IParkingPoint
 
     if (GameManager.Instance.Trailers != null && calculateTrailer)
     {
-      float minAngle = 0;
+      float trailerAngleSum = 0;
       for (int i = 0; i < GameManager.Instance.Trailers.Length; i++)
       {
         // Requires trailerPlacement to have at least as many entries as Trailers.
-        minAngle += Vector3.Angle(GameManager.Instance.Trailers[i].transform.forward, trailerPlacement[i].transform.forward);
+        trailerAngleSum += Vector3.Angle(GameManager.Instance.Trailers[i].transform.forward, trailerPlacement[i].transform.forward);
       }
 
-      angleTrailer = minAngle / GameManager.Instance.Trailers.Length;
+      angleTrailer = trailerAngleSum / GameManager.Instance.Trailers.Length;
     }
     else
     {
@@ -695,7 +695,7 @@ public class ExtendableCheckpoint : Waypoint, IParkingPoint
 
     if (GameManager.Instance.Trailers != null && calculateTrailer)
     {
-      float avgDistance = 0.0f;
+      float trailerDistanceSum = 0.0f;
       for (int i = 0; i < GameManager.Instance.Trailers.Length; i++)
       {
         Vector3 trailerRealPos = GameManager.Instance.Trailers[i].transform.position;
@@ -704,9 +704,9 @@ public class ExtendableCheckpoint : Waypoint, IParkingPoint
         trailerRealPos.y = 0.0f;
         trailerPlacementPos.y = 0.0f;
 
-        avgDistance += Vector3.Distance(trailerRealPos, trailerPlacementPos);
+        trailerDistanceSum += Vector3.Distance(trailerRealPos, trailerPlacementPos);
       }
-      distanceTrailer = avgDistance / GameManager.Instance.Trailers.Length;
+      distanceTrailer = trailerDistanceSum / GameManager.Instance.Trailers.Length;
     }
     else if (GameManager.Instance.Trailer != null)
     {

@@ -10,7 +10,7 @@ public class ICheckpointStateRecorder : MonoBehaviour, IObjectStateRecorder
   public float BufferLengthSeconds { get; private set; }
 
   ICheckpointState checkpointState;
-  ICheckpointExtension checkpoint;
+  ICheckpointExtension extension;
 
   // variables to remember last recorded checkpoint state
   bool isRegistered;
@@ -20,7 +20,7 @@ public class ICheckpointStateRecorder : MonoBehaviour, IObjectStateRecorder
   {
     if (GameStateRecorder.Instance != null && GameStateRecorder.Instance.RecordingEnabled)
     {
-      checkpoint = GetComponent<ICheckpointExtension>();
+      extension = GetComponent<ICheckpointExtension>();
       isRegistered = false;
       isActive = false;
       GameStateRecorder.Instance.RegisterRecorder(this);
@@ -55,30 +55,30 @@ public class ICheckpointStateRecorder : MonoBehaviour, IObjectStateRecorder
   {
     // Records the current state first so the present moment can be restored.
     RecordFrame(time);
-    checkpoint.CleanForRewind();
+    extension.CleanForRewind();
   }
 
   public void StopRewind(float time)
   {
     // Restores the extension as rewinding ends.
-    checkpoint.ResetState();
+    extension.ResetState();
   }
 
   public void RecordFrame(float time)
   {
-    if (checkpoint != null)
+    if (extension != null)
     {
       // Stores a change only when the flag differs from the value recorded last.
-      if (this.isRegistered != checkpoint.IsRegistered)
+      if (this.isRegistered != extension.IsRegistered)
 	  { 
-        this.isRegistered = checkpoint.IsRegistered;
-        checkpointState.isRegisteredChanges.AddChange(time, checkpoint.IsRegistered);
+        this.isRegistered = extension.IsRegistered;
+        checkpointState.isRegisteredChanges.AddChange(time, extension.IsRegistered);
       }
 
-      if (this.isActive != checkpoint.IsActive)
+      if (this.isActive != extension.IsActive)
       {
-        this.isActive = checkpoint.IsActive;
-        checkpointState.isActiveChanges.AddChange(time, checkpoint.IsActive);
+        this.isActive = extension.IsActive;
+        checkpointState.isActiveChanges.AddChange(time, extension.IsActive);
       }
     }
   }
@@ -88,6 +88,6 @@ public class ICheckpointStateRecorder : MonoBehaviour, IObjectStateRecorder
     this.isActive = checkpointState.isActiveChanges.GetValue(time);
 	this.isRegistered = checkpointState.isRegisteredChanges.GetValue(time);
     // Applies both recorded flags to the extension for the requested time.
-    checkpoint.ResetState(this.isActive, this.isRegistered);
+    extension.ResetState(this.isActive, this.isRegistered);
   }
 }

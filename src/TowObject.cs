@@ -420,8 +420,7 @@ public class TowObject : MonoBehaviour
 				jointToConnectTo.connectedBody = carAnchorRigidbody;
 			}
 
-			Vector3 computedPosition = myTransform.InverseTransformPoint(carAnchorPoint.position);
-			jointToConnectTo.connectedAnchor = computedPosition;
+			jointToConnectTo.connectedAnchor = myTransform.InverseTransformPoint(carAnchorPoint.position);
 			// Max distance starts at the current gap between the two anchors, so the joint does
 			// not jerk. CutDistanceShort then shrinks it to pull the object in.
 			jointToConnectTo.maxDistance = Vector3.Distance(myTransform.TransformPoint(myAnchorLocalPosition), carAnchorPoint.position);
@@ -488,17 +487,17 @@ public class TowObject : MonoBehaviour
 	{
 		if (trailerController != null)
 		{
-			Vector3 bPos = myTransform.localPosition;
+			Vector3 positionInTrailer = myTransform.localPosition;
 			// The object is centred across the trailer and set at the height of the body's first
 			// child.
-			bPos.x = 0;
+			positionInTrailer.x = 0;
 
 			if (trailerBodyTransform != null)
 			{
-				bPos.y = trailerBodyTransform.GetChild(0).localPosition.y;
+				positionInTrailer.y = trailerBodyTransform.GetChild(0).localPosition.y;
 			}
 
-			transform.localPosition = bPos;
+			transform.localPosition = positionInTrailer;
 			transform.localRotation = Quaternion.identity;
 		}
 	}

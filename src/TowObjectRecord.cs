@@ -87,7 +87,7 @@ public class TowObjectRecord : IFrameRecord
 				wheelsRotationsY[i] = myWheels.allWheels[i].transform.GetChild(0).localRotation.y;
 				wheelsRotationsZ[i] = myWheels.allWheels[i].transform.GetChild(0).localRotation.z;
 				wheelsRotationsW[i] = myWheels.allWheels[i].transform.GetChild(0).localRotation.w;
-				wheelsPositionsY[i] = myWheels.allWheels[i].transform.GetChild(0).transform.localPosition.y;
+				wheelsPositionsY[i] = myWheels.allWheels[i].transform.GetChild(0).localPosition.y;
 
 				wheelAngularVelocity[i] = myWheels.allWheels[i].rpm;
 			}

@@ -259,17 +259,17 @@ public class CheckpointTests : GameTest
 		ExtendableCheckpoint cp = Parking(true, 0)[0];
 		Park(cp);
 		v.transform.localPosition = new Vector3(3, 0, 4);
-		Assert.Equal(0.5f, cp.CalculatePrecisionMultiplayer(), 4); // trailer not scored: truck distance counted twice
+		Assert.Equal(0.5f, cp.CalculatePrecisionMultiplier(), 4); // trailer not scored: truck distance counted twice
 		cp.calculateTrailer = true;
-		Assert.Equal(0.75f, cp.CalculatePrecisionMultiplayer(), 4); // trailer on its spot
+		Assert.Equal(0.75f, cp.CalculatePrecisionMultiplier(), 4); // trailer on its spot
 		v.transform.localPosition = Vector3.zero;
 		v.transform.localEulerAngles = new Vector3(0, 5, 0);
 		cp.includeAngleInCalculation = true;
-		Assert.Equal((1f + 0.8f) / 2f, cp.CalculatePrecisionMultiplayer(), 4); // angles 5 + 0
+		Assert.Equal((1f + 0.8f) / 2f, cp.CalculatePrecisionMultiplier(), 4); // angles 5 + 0
 		cp.calculateTrailer = false;
-		Assert.Equal((1f + 0.55f) / 2f, cp.CalculatePrecisionMultiplayer(), 4); // truck angle twice
+		Assert.Equal((1f + 0.55f) / 2f, cp.CalculatePrecisionMultiplier(), 4); // truck angle twice
 		v.transform.localEulerAngles = new Vector3(0, 180, 0);
-		Assert.Equal(0.5f, cp.CalculatePrecisionMultiplayer(), 4);
+		Assert.Equal(0.5f, cp.CalculatePrecisionMultiplier(), 4);
 		Host.Step();
 		Assert.Equal("TURN AROUND!", Label(cp).GetComponentInChildren<exSpriteFont>().text);
 	}
