@@ -160,7 +160,7 @@ public class CleaningAreaCollider : MonoBehaviour
 public class CleaningAreaMainCollider : MonoBehaviour
 {
     public CleaningArea thisCleaningArea;
-    int vehicleLayer;
+    int sandCleanerLayer;
     int cnt;
     public bool isTriggerd;
     public Collider mainCollider;
@@ -168,12 +168,12 @@ public class CleaningAreaMainCollider : MonoBehaviour
     {
         // Uses the same SandCleaner layer as the cells, so the vehicle is detected by its cleaner
         // colliders.
-        vehicleLayer = LayerMask.NameToLayer("SandCleaner");
+        sandCleanerLayer = LayerMask.NameToLayer("SandCleaner");
         mainCollider = GetComponent<Collider>();
     }
     private void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.layer == vehicleLayer)
+        if (other.gameObject.layer == sandCleanerLayer)
         {
             cnt++;
             isTriggerd = true;
@@ -183,7 +183,7 @@ public class CleaningAreaMainCollider : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        if (other.gameObject.layer == vehicleLayer)
+        if (other.gameObject.layer == sandCleanerLayer)
         {
             // The vehicle has left only when its last cleaner collider leaves.
             if (--cnt > 0)

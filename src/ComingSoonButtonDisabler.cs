@@ -34,8 +34,6 @@ public class ComingSoonButtonDisabler : MonoBehaviour
 	/// </summary>
 	VehicleType nextLevelVechicleType()
 	{
-		VehicleType type = (VehicleType)(-1);
-		
 		GameModeConfig config = GameConfigDataManager.Instance.ModeConfig;
 		if(config != null)
 		{
@@ -53,6 +51,6 @@ public class ComingSoonButtonDisabler : MonoBehaviour
 				return config.VehicleType;
 			}
 		}
-		return type;
+		return (VehicleType)(-1);
 	}
 }

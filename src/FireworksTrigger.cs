@@ -79,8 +79,7 @@ public class FireworksTrigger : LevelElement {
             fireworksAnim2.Play();
             // Integer Range excludes the upper bound, so any clip index is valid; an empty clip
             // array makes this throw.
-            int ran = Random.Range(0, fireworksSounds.Length);
-            GetComponent<AudioSource>().clip = fireworksSounds[ran];
+            GetComponent<AudioSource>().clip = fireworksSounds[Random.Range(0, fireworksSounds.Length)];
             GetComponent<AudioSource>().PlayOneShot(GetComponent<AudioSource>().clip);
         }
 

@@ -69,8 +69,7 @@ public class StretchBackgroundToScreen : MonoBehaviour
 			// Example: width 20 and orthographic size 5 give 4 > 3.55. A realSize.x of 10 then
 			// gives scale 2 on x and y, with z kept at 1.
 			float scale = screenWorldWidth / realSize.x;
-			Vector3 scaleVector = new Vector3 (scale, scale, 1);
-			transform.localScale = scaleVector;
+			transform.localScale = new Vector3 (scale, scale, 1);
 		}
 	}
 	//------------------<multiview

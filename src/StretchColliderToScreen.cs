@@ -49,16 +49,16 @@ public class StretchColliderToScreen : MonoBehaviour
 		// The collider is looked up on every call, so one must exist on this object when the
 		// resize runs; z always keeps its current value.
 		BoxCollider boxCollider = GetComponent<BoxCollider>();
-		Vector3 tempBox = boxCollider.size;
+		Vector3 boxSize = boxCollider.size;
 		if(axisX)
 		{
-			tempBox.x = screenWorldWidth;	
+			boxSize.x = screenWorldWidth;	
 		}
 
 		if(axisY)
 		{
-			tempBox.y = screenWorldHeigth;
+			boxSize.y = screenWorldHeigth;
 		}
-		boxCollider.size = tempBox;
+		boxCollider.size = boxSize;
 	}
 }

@@ -64,19 +64,19 @@ public class StretchScaleToScreen : MonoBehaviour
 			}
 		}
 		
-		Vector3 tempTransform = transform.localScale;
+		Vector3 scale = transform.localScale;
 		if(axisX)
 		{
 			// Example: width 20, margin.x 1 and a unit width of 2 give scale (20 - 2) / 2 = 9.
-			tempTransform.x = (screenWorldWidth- margin.x * 2f) / boundsSize.x;	
+			scale.x = (screenWorldWidth- margin.x * 2f) / boundsSize.x;	
 		}
 
 		if(axisY)
 		{
-			tempTransform.y = (screenWorldHeigth - margin.y * 2f) / boundsSize.y;
+			scale.y = (screenWorldHeigth - margin.y * 2f) / boundsSize.y;
 		}
 
-		transform.localScale = tempTransform;
+		transform.localScale = scale;
 	}
 	//------------------<multiview
 }

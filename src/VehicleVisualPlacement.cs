@@ -157,7 +157,7 @@ public class VehicleVisualPlacement : MonoBehaviour
         {
             // Replaces the prefab reference with its instance, so the field refers to the scene
             // copy from here on.
-            arrowDown = (GameObject)Instantiate(arrowDown);
+            arrowDown = Instantiate(arrowDown);
             arrowDown.transform.parent = transform;
             arrowDown.transform.localPosition = Vector3.zero;
             arrowDown.SetActive(false);
@@ -258,14 +258,13 @@ public class VehicleVisualPlacement : MonoBehaviour
 
     void CreateFixedFinishMarker(Bounds bounds, Vector3 _pos, bool isTowTruck = false)
     {
-        GameObject fixedFinishMarkerGO = (GameObject) Instantiate(fixedFinishMarker);
+        fixedFinishMarkerGO = Instantiate(fixedFinishMarker);
 
-        this.fixedFinishMarkerGO = fixedFinishMarkerGO;
-        for (int i = 0; i < this.fixedFinishMarkerGO.transform.childCount; i++)
+        for (int i = 0; i < fixedFinishMarkerGO.transform.childCount; i++)
         {
-            if (this.fixedFinishMarkerGO.transform.GetChild(i).name == "WallFilled")
+            if (fixedFinishMarkerGO.transform.GetChild(i).name == "WallFilled")
             {
-                this.fixedFinishMarkerGO_wall = this.fixedFinishMarkerGO.transform.GetChild(i).gameObject;
+                fixedFinishMarkerGO_wall = fixedFinishMarkerGO.transform.GetChild(i).gameObject;
             }
         }
         fixedFinishMarkerGO.transform.localRotation = Quaternion.identity;
@@ -332,7 +331,7 @@ public class VehicleVisualPlacement : MonoBehaviour
     {
         if(pointer != null)
         {
-            GameObject pointerGO = (GameObject)Instantiate(pointer);
+            GameObject pointerGO = Instantiate(pointer);
             pointerGO.transform.parent = outlineParent;
 
             position.y = 0;

@@ -240,18 +240,16 @@ namespace ParkingGame
 			collider.center = outlineBounds.center - outlineObject.transform.position;
 		}
 
-		void CreateOutlineTile(Vector3 position, float width, float heigth, Transform outlineParent, string name)
+		void CreateOutlineTile(Vector3 position, float width, float length, Transform outlineParent, string name)
 		{
-			GameObject outline = (GameObject)Instantiate(outlineTile);
+			GameObject outline = Instantiate(outlineTile);
 			outline.name = name;
 			outline.transform.parent = outlineParent;
-
-			Vector3 scale = Vector3.one;
 
 			Bounds objectBounds = Util.CalculateObjectBounds(outline);
 			// Scales the tile prefab so its measured x and z sizes match the requested width and
 			// length.
-			scale = new Vector3(width / objectBounds.size.x, 1, heigth / objectBounds.size.z);
+			Vector3 scale = new Vector3(width / objectBounds.size.x, 1, length / objectBounds.size.z);
 
 			outline.transform.position = position;
 			outline.transform.localScale = scale;
@@ -264,7 +262,7 @@ namespace ParkingGame
 
 		GameObject CreatePointer(Vector3 position, Transform outlineParent)
 		{
-			GameObject pointerGO = (GameObject)Instantiate(pointer);
+			GameObject pointerGO = Instantiate(pointer);
 			pointerGO.transform.parent = outlineParent;
 
 			position.y = 0;
