@@ -83,7 +83,7 @@ namespace UnityEngine
 		public float orthographicSize = 5, fieldOfView = 60, aspect = 1280f / 720f;
 		public static Camera main
 		{
-			get { foreach (Object o in Engine.FindAll(typeof(Camera))) if (((Camera)o).enabled && ((Camera)o).CompareTag("MainCamera")) return (Camera)o; return null; }
+			get { foreach (Camera c in Engine.FindAll(typeof(Camera))) if (c.enabled && c.CompareTag("MainCamera")) return c; return null; }
 		}
 		// Half size of the view at distance z.
 		Vector2 Half(float z) { float h = orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); return new Vector2(h * aspect, h); }

@@ -51,7 +51,7 @@ public class CheckpointTests : GameTest
 	/* Builds the game scene with the managers and the level's elements, loads it and starts play. */
 	void Level(Action build)
 	{
-		Host.RegisterScene("GameScene", () =>
+		Host.RegisterScene(UnitySceneManager.GameSceneName, () =>
 		{
 			GameObject game = new GameObject("Game");
 			game.AddComponent<GameManager>();
@@ -69,7 +69,7 @@ public class CheckpointTests : GameTest
 			game.AddComponent<MessageDisplayManager>().messageText = Child(game, "Message").AddComponent<exSpriteFont>();
 			build();
 		});
-		SceneManager.LoadScene("GameScene");
+		SceneManager.LoadScene(UnitySceneManager.GameSceneName);
 		WaypointManager.Instance.WaypointVisited += (w, r) => visited.Add(w);
 		Host.Step();
 		v = GameManager.Instance.Vehicle;
@@ -455,7 +455,7 @@ public class CheckpointTests : GameTest
 			}
 			(a as FirePatrolPoint)?.fireAndSmokeElements[0].SetActive(false);
 			Func<LevelElement, string, (FieldInfo, Component)> field = (e, name) =>
-				e.GetComponents<MonoBehaviour>().Select(c => (c.GetType().GetField(name, Any), (Component)c)).First(x => x.Item1 != null);
+				e.GetComponents<MonoBehaviour>().Select(c => (c.GetType().GetField(name, Any), c)).First(x => x.Item1 != null);
 			foreach (string name in kind.fields) { var (f, c) = field(a, name); f.SetValue(c, values[name]); }
 			b.LoadElementParameters(a.SaveElementParameters());
 			for (int i = 1; i < ta.Length; i++)

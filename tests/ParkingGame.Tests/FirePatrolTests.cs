@@ -1,5 +1,5 @@
 /*
- * Fire patrol (issue 3) on the example's fire level (FireLevel): the menu button, a fire fight with the
+ * Fire patrol on the example's fire level (FireLevel): the menu button, a fire fight with the
  * arrows, the rules of the time budget, the target band and the high score, the continue-by-video offer
  * and the HUD.
  */

@@ -51,7 +51,7 @@ public class TowTests : GameTest
 		Child(anchor, "Drop", new Vector3(3, 0, 0));
 		Host.RegisterResource("Vehicles/Tow_Truck", root);
 
-		Host.RegisterScene("GameScene", () =>
+		Host.RegisterScene(UnitySceneManager.GameSceneName, () =>
 		{
 			new GameObject("GameManager").AddComponent<GameManager>();
 			new GameObject("Recorder").AddComponent<GameStateRecorder>();
@@ -96,7 +96,7 @@ public class TowTests : GameTest
 			trigger.gameObject.AddComponent<TowObjectTrigger>();
 			obj.AddComponent<TowObjectStateRecorder>();
 		});
-		SceneManager.LoadScene("GameScene");
+		SceneManager.LoadScene(UnitySceneManager.GameSceneName);
 		tow.TowStateChanged += (from, to) => log.Add(from + ">" + to);
 		if (load)
 		{
